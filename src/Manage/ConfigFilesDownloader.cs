@@ -1,0 +1,259 @@
+using MotonQasida.GlobalVars;
+using MotonQasida.Interfaces;
+using MotonQasida.Manage;
+using MotonQasida.Setting;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using static MotonQasida.GlobalVars.Vars;
+using static MotonQasida.Manage.SharedPrefrence;
+
+namespace MotonQasida.Manage
+{
+    /// <summary>
+    /// Runs the content update as a chain: data files, then icons, then text files, with each
+    /// stage's completion handler starting the next and FinishHandler ending it.
+    /// </summary>
+    class ConfigFilesDownloader
+    {
+        int ServVers;
+        bool NeedUpdate;
+        public bool LoadAfterFinish;
+        public ConfigFilesDownloader()
+        {
+        }
+
+
+        public static void ShowProgressBar( ContentView ProgressBarView, ProgressBar MyProgressBar, Label lbl_UpPerc, Label lbl_DownPerc,Button btn_Download)
+        {
+            try
+            {
+                // Only the references are stored here; nothing in this method makes the view
+                // visible.
+                ItemDownloadView.ProgressBarView = ProgressBarView;
+                ItemDownloadView.MyProgressBar = MyProgressBar;
+                ItemDownloadView.lbl_UpPerc = lbl_UpPerc;
+                ItemDownloadView.lbl_DownPerc = lbl_DownPerc;
+                ItemDownloadView.btn_Download = btn_Download;
+                
+
+            }
+            catch { }
+        }
+
+
+        public static void HideProgressBar()
+        {
+            try
+            {
+                // Clearing the stored view after hiding it makes later calls do nothing until
+                // ShowProgressBar is called again.
+                if (ItemDownloadView.ProgressBarView != null)
+                {
+                    ItemDownloadView.ProgressBarView.IsVisible = false;
+                    ItemDownloadView.ProgressBarView = null;
+                }
+            }
+            catch { }
+        }
+
+        public async Task<bool> NeedUpdateAsync()
+        {
+            // If the reply is not a number, TryParse leaves ServVers at 0, so no update is needed
+            // unless the local version is negative.
+            int.TryParse(await Functions.SendPostServerAsync(new Dictionary<string, string>()
+                {
+                    {"OpType","CheckVNum"}
+                }, "GetData.php"), out ServVers);
+            int LocalVer = getUpdatedVersion();
+            System.Console.WriteLine($"{LocalVer.ToString()}   {ServVers.ToString()}");
+            NeedUpdate = ServVers > LocalVer;
+            return NeedUpdate;
+        }
+
+
+        public async Task<bool> NotificationAsync(INotificationManager notificationManager)
+        {
+
+            // The reply must have at least four lines of the form "key:value"; fewer lines or a
+            // line without ':' throws here. Text after a second ':' in a line is dropped.
+            var splitTxt = (await Functions.SendPostServerAsync(new Dictionary<string, string>()
+                {
+                    {"OpType","Notification"}
+                }, "GetData.php")).Split('\n');
+
+            var title = splitTxt[0].Split(':')[1];
+            var message = splitTxt[1].Split(':')[1];
+            var code = splitTxt[2].Split(':')[1];
+            // send_not, notificationCode and versionCode are read but do not decide anything
+            // below; the notification is always stored and sent.
+            int.TryParse(splitTxt[3].Split(':')[1], out int send_not);
+            
+            int.TryParse(code, out int serverNotificationCode);
+
+            int notificationCode = getNotificationVersion();
+            int versionCode = getUpdatedVersion();
+            {
+
+                SharedPrefrence.SetNotificationVersion(serverNotificationCode);
+                // The notification is scheduled five seconds from now.
+                notificationManager.SendNotification(title, message, DateTime.Now.AddSeconds(5));
+
+            }
+            return true;
+
+        }
+
+        public void StartDownload(int exeAfterSec = 0)
+        {
+            
+            // UpdateRunning is shared state; every exit path of the chain must reset it to false,
+            // or later calls to StartDownload return here and do nothing.
+            if (UpdateRunning) { return; }
+            UpdateRunning = true;
+            // The timer callback returns false, so the work runs once after exeAfterSec seconds
+            // rather than repeating.
+            Device.StartTimer(TimeSpan.FromSeconds(exeAfterSec), () =>
+            {
+
+                Task.Run(async () =>
+                {
+                    try
+                    {
+                        // NeedUpdate is only set by NeedUpdateAsync; if that was never awaited
+                        // first, it stays false and this only hides the progress bar.
+                        if (NeedUpdate)
+                        {
+                            System.Console.WriteLine("Start 1");
+
+                            DownloadFileAsync DFA = new DownloadFileAsync(true, false);
+                            await  DFA.DownloadFileAsyncProgressV2(listFileServertoDownload,MP3ServerDataPath, DataFileName, IconsDownloadHandler);
+                        }
+                        else
+                        {
+                            UpdateRunning = false;
+                            HideProgressBar();
+                        }
+                    }
+                    catch (Exception er)
+                    {
+                        HideProgressBar();
+                        UpdateRunning = false;
+                    }
+                });
+
+                return false;
+            });
+
+
+
+
+        }
+
+        private async void IconsDownloadHandler(object sender, EventArgs e)
+        {
+            try
+            {
+                System.Console.WriteLine("Start2");
+                // Each name from both English lists becomes an icon file name, e.g. "X" becomes
+                // "icon_X.png".
+                var Duas = FileReader.ReadData("ListQaseadEnglish").ToList();
+                Duas.AddRange(FileReader.ReadData("ListMotonEnglish").ToList());
+                var newDuas = Duas.Select(
+                    r => {
+                        r = $"icon_{r}.png";
+                        return r;
+                        }).ToList();
+                DownloadFileAsync DFA = new DownloadFileAsync(true,true);
+                await DFA.DownloadFileAsyncProgressV2(newDuas, MP3ServerDataPath+"images/", IconsFileName, TextDownloadHandler);
+
+            }
+            catch {
+                UpdateRunning = false;
+                HideProgressBar();
+            }
+        }
+        private async void TextDownloadHandler(object sender, EventArgs e)
+        {
+
+            try
+            {
+                System.Console.WriteLine("Start3");
+                // Only the qasida list is used for text files, plus the two fixed pages, each with
+                // ".txt" added.
+                var Duas = FileReader.ReadData("ListQaseadEnglish").ToList();
+                Duas.Add("AboutApp");
+                Duas.Add("LastUpdate");
+                var newDuas = Duas.Select(
+                    r => {
+                        r += ".txt";
+                        return r;
+                    }).ToList();
+                DownloadFileAsync DFA = new DownloadFileAsync(true, false);
+
+                await DFA.DownloadFileAsyncProgressV2(newDuas, MP3ServerDataPath+"TextFiles/", TextFileName, FinishHandler);
+            }
+            catch {
+                UpdateRunning = false;
+                HideProgressBar();
+            }
+        }
+
+        private void FinishHandler(object sender, EventArgs e)
+        {
+
+            try
+            {
+                HideProgressBar();
+                
+                System.Console.WriteLine("Done");
+              
+                // The new version is saved only once every stage has completed, so an interrupted
+                // update is retried the next time the check runs.
+                SharedPrefrence.SetUpdatedVersion(ServVers);
+
+
+            }
+            catch (Exception err) { System.Console.WriteLine("Errorrrrr" + err.Message); }
+
+            try
+            {
+                if (LoadAfterFinish)
+                {
+                    StorageDataLoader F = new StorageDataLoader();
+                    F.LoadData();
+                }
+                try
+                {
+                    // The alert needs the UI thread because this handler can run on a background
+                    // task.
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        var res = await Application.Current.MainPage.DisplayAlert("تم تحديث التطبيق", "هل تود الإطّلاع على التحديثات؟", "موافق", "إغلاق");
+                        try
+                        {
+                            if (res)
+                            {
+                                await Application.Current.MainPage.Navigation.PushAsync(new LastVersionUpdate("آخر التحديثات"), true);
+                            }
+                        }
+                        catch { }
+                    });
+               
+                }
+                catch { }
+            }
+            catch { }
+            UpdateRunning = false;
+        }
+
+
+
+
+
+    }
+}

@@ -1,0 +1,22 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+#nullable disable
+namespace MotonQasida.StartPage
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class StartMasterPage1 : MasterDetailPage
+    {
+        /// <summary>
+        /// Same shell as StartMasterPage, but the detail hosts MainIcons; keep both constructors in
+        /// step.
+        /// </summary>
+        public StartMasterPage1()
+        {
+            this.InitializeComponent();
+            // UWP gets a pop-over master; other platforms keep their default behaviour.
+            if (Device.RuntimePlatform == Device.UWP)
+                this.MasterBehavior = MasterBehavior.Popover;
+            NavigationPage.SetHasNavigationBar((BindableObject)this, false);
+        }
+    }
+}
