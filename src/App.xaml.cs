@@ -1,12 +1,9 @@
-using MotonQasida.DataService;
 using MotonQasida.GlobalVars;
-using MotonQasida.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MotonQasida
 {
-    [XamlFilePath("App.xaml")]
     public partial class Application : Xamarin.Forms.Application
     {
         public static Theme AppTheme { get; set; }

@@ -134,19 +134,7 @@ namespace MotonQasida {
 			};
 
 			if (Manage.SharedPrefrence.getLightDarkMode() == true) {
-				var Toggle = new Label {
-					WidthRequest = 170,
-					HeightRequest = 70,
-					Margin = 10,
-					Text = tagadd.ArabicStr,
-					TextColor = Color.Black,
-					FontSize = 21,
-					BackgroundColor = Color.White,
-					HorizontalTextAlignment = TextAlignment.Center,
-					VerticalTextAlignment = TextAlignment.Center,
-					FontAttributes = FontAttributes.Bold,
-					BindingContext = tagadd
-				};
+				var Toggle = TileLabel(tagadd.ArabicStr, tagadd);
 				Toggle.GestureRecognizers.Add(imageTapped);
 				flexLayout.Children.Add(Toggle);
 			} else {
@@ -206,7 +194,7 @@ namespace MotonQasida {
 				try {
 					if (GlobalVars.Vars.LoadFromEmbeddedRes == true) {//Android 7.1 had a bug that cannot open images from files for new added icons  
 						if (Device.RuntimePlatform != Device.UWP) {
-							MyImgSource = Task<ImageSource>.Factory.StartNew(() => { return ImageSource.FromResource(GlobalVars.Vars.NameSpaceStr + ".Images.icons.icon_" + tagadd.EnglishStr + ".png", null); });
+							MyImgSource = Task<ImageSource>.Factory.StartNew(() => { return ImageSource.FromResource(GlobalVars.Vars.NameSpaceStr + ".Images.icons.icon_" + tagadd.EnglishStr + ".png", (System.Reflection.Assembly)null); });
 						} else {
 							MyImgSource = Task<ImageSource>.Factory.StartNew(() => { return ImageSource.FromResource(GlobalVars.Vars.NameSpaceStr + ".Images.icons.icon_" + tagadd.EnglishStr + ".png"); });
 						}
@@ -228,6 +216,25 @@ namespace MotonQasida {
 				MyImgBtn.Source = await MyImgSource;
 				flexLayout.Children.Add(MyTemp);
 			}
+		}
+
+		/// <summary>
+		/// The plain label tile that stands for a text or category in dark mode.
+		/// </summary>
+		internal static Label TileLabel(string text, object tag) {
+			return new Label {
+				WidthRequest = 170,
+				HeightRequest = 70,
+				Margin = 10,
+				Text = text,
+				TextColor = Color.Black,
+				FontSize = 21,
+				BackgroundColor = Color.White,
+				HorizontalTextAlignment = TextAlignment.Center,
+				VerticalTextAlignment = TextAlignment.Center,
+				FontAttributes = FontAttributes.Bold,
+				BindingContext = tag
+			};
 		}
 
 		/// <summary>
@@ -376,5 +383,8 @@ namespace MotonQasida {
 	}
 	public class JustifiedLabel : Label {
 		public JustifiedLabel() : base() { }
+	}
+	public class MyEntry : Entry {
+		public MyEntry() : base() { }
 	}
 }

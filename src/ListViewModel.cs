@@ -16,7 +16,6 @@ namespace MotonQasida
     public class ListViewModel 
     {
         private NavigationDrawer navdrawer;
-        TypeSetting typesetting;
         public ObservableCollection<DrawerRightTag> SearchTagsList { get; set; }
         string font = "";
         private DrawerRightTag selectedtag;

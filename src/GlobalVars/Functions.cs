@@ -324,7 +324,7 @@ namespace MotonQasida.GlobalVars
 
 
                 var content = new FormUrlEncodedContent(values);
-                var response = await httpClient.PostAsync("http://www.qasida-server.example/SaveData.php", content);
+                var response = await httpClient.PostAsync(Vars.WebServerPath + "SaveData.php", content);
                 responseString = await response.Content.ReadAsStringAsync();
 
             }
@@ -351,7 +351,7 @@ namespace MotonQasida.GlobalVars
 
 
                 var content = new FormUrlEncodedContent(values);
-                var response = await httpClient.PostAsync("https://www.qasida-server.example/SaveData.php", content);
+                var response = await httpClient.PostAsync(Vars.WebServerPath + "SaveData.php", content);
                 responseString = await response.Content.ReadAsStringAsync();
 
             }
@@ -376,7 +376,7 @@ namespace MotonQasida.GlobalVars
                 HttpClient httpClient = new HttpClient();
 
                 var content = new FormUrlEncodedContent(values);
-                var response = await httpClient.PostAsync("https://www.qasida-server.example/" + page, content);
+                var response = await httpClient.PostAsync(Vars.WebServerPath + page, content);
                 responseString = await response.Content.ReadAsStringAsync();
 
             }

@@ -30,6 +30,11 @@ namespace MotonQasida.GlobalVars
         /// </summary>
         public static string MP3ServerPath = "http://media.example/Qasaed/";
         /// <summary>
+        /// Base URL for the web server's pages (GetData.php, SaveData.php); it ends in "/" so a
+        /// page name can be appended.
+        /// </summary>
+        public static string WebServerPath = "https://www.qasida-server.example/";
+        /// <summary>
         /// Base URL for the catalogue data files; it ends in "/" so a name from
         /// listFileServertoDownload can be appended.
         /// </summary>

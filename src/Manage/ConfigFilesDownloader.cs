@@ -225,7 +225,7 @@ namespace MotonQasida.Manage
                 if (LoadAfterFinish)
                 {
                     StorageDataLoader F = new StorageDataLoader();
-                    F.LoadData();
+                    if (F.LoadData()) ReloadView = true;
                 }
                 try
                 {
@@ -233,6 +233,7 @@ namespace MotonQasida.Manage
                     // task.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        if (ReloadView && Application.Current.MainPage.Navigation.NavigationStack.Count == 1) Functions.GoSpecificPage();
                         var res = await Application.Current.MainPage.DisplayAlert("تم تحديث التطبيق", "هل تود الإطّلاع على التحديثات؟", "موافق", "إغلاق");
                         try
                         {

@@ -239,11 +239,9 @@ namespace MotonQasida.Setting
                 GetListToDownLoad();
                 #endregion
 
-                // A single item is started without the completion handler, so the done alert and
-                // button reset in DownLoadPage_OnTapped are not reached for it.
                 if (listToDownload.Count == 1)
                 {
-                    DownloadStart(listToDownload[0], null);
+                    DownloadStart(listToDownload[0], OnTappedLoop);
                     return;
                 }
 

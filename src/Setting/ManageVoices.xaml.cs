@@ -1,8 +1,6 @@
 using MotonQasida.GlobalVars;
 using MotonQasida.Manage;
-using MotonQasida.ModelClasses;
 using MotonQasida.Tags;
-using MotonQasida.Translate;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using MotonQasida.Setting.Search;
 using MotonQasida.GlobalVars;
 using MotonQasida.Tags;
 using System;
