@@ -179,47 +179,12 @@ namespace MotonQasida
         public async Task ShowHideCommandMethod(object obj)
         {
             {
-                // With no favourites saved, the tap opens the home screen customisation page
-                // instead of toggling the checkboxes in place.
-                if(ListFavorite.Count == 0)
+                // The tap opens the home screen customisation page, with or without favourites.
+                try
                 {
-                    try
-                    {
-                        await Application.Current.MainPage.Navigation.PushAsync(new MinimizeMainScreen("تخصيص الشاشة"));
-                    }
-                    catch { }
+                    await Application.Current.MainPage.Navigation.PushAsync(new MinimizeMainScreen("تخصيص الشاشة"));
                 }
-                else
-                {
-                    selectedtag = SearchTagsList.FirstOrDefault(it => it.EnglishStr == "ShowHide") as DrawerRightTag;
-
-                    // The label text decides the direction: if it holds "اخفاء" every group and
-                    // item gets ChkShow true, and the word then becomes "اظهار" so the next tap
-                    // reverses it.
-                    bool show = selectedtag.ArabicStr.Contains("اخفاء");
-                    // Index 0 is skipped while a Favorite group exists, since that group always
-                    // sits first. The last two entries, Setting and ShowHide, are always left out.
-                    for (int i = ListFavorite.Count > 0 ? 1 : 0; i < SearchTagsList.Count-2; i++)
-                    {
-                        {
-                            SearchTagsList[i].ChkShow = show;
-                            // Replacing the element with a fresh copy raises a collection Replace
-                            // change, so the list redraws the row and picks up the new ChkShow
-                            // value.
-                            SearchTagsList[i] = CopyMe(SearchTagsList[i]);
-                            for (int j = 0; j < SearchTagsList[i].Count; j++)
-                            {
-                                SearchTagsList[i][j].ChkShow = show;
-                                SearchTagsList[i][j] = CopyMe(SearchTagsList[i][j]);
-                            }
-                        }
-                    }
-                    if (show) selectedtag.ArabicStr =
-                                  selectedtag.ArabicStr.Replace("اخفاء", "اظهار");
-                    else selectedtag.ArabicStr =
-                                   selectedtag.ArabicStr.Replace("اظهار", "اخفاء");
-                    selectedtag = CopyMe(selectedtag);
-                }
+                catch { }
             }
             await Task.CompletedTask;
          }

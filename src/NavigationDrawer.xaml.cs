@@ -79,6 +79,7 @@ namespace MotonQasida
                     Application.Current.MainPage.Navigation.PushAsync(new TitleList(item, ""));
 
                 }
+                listView.SelectedItem = null;
             }
         }
     }

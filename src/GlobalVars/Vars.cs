@@ -949,7 +949,8 @@ namespace MotonQasida.GlobalVars
                     "MohammadMonshed",
                     "AmerBahjat",
                     "AbdAlHameedQerieo",
-                    "MohammadAlsharef"
+                    "MohammadAlsharef",
+                    "SaiedAbdALsalam"
                 }
             }
         };

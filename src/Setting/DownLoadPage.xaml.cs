@@ -97,10 +97,10 @@ namespace MotonQasida.Setting
                     cmb_Qari.ItemsSource = ArbSource;
                 }
                 AutomationProperties.SetIsInAccessibleTree(lbl_AllQari, true);
-                AutomationProperties.SetName(lbl_AllQari, "اختيار جميع القُرَّاء");
+                AutomationProperties.SetName(lbl_AllQari, "اختيار جميعُ المُتُون");
 
                 AutomationProperties.SetIsInAccessibleTree(lbl_AllQasead, true);
-                AutomationProperties.SetName(lbl_AllQasead, "اختيار جميعُ المُتُون");
+                AutomationProperties.SetName(lbl_AllQasead, "اختيار جميع القُرَّاء");
 
             }
             catch (Exception e)

@@ -19,10 +19,11 @@ namespace MotonQasida.Setting
         DrawerRightTag selectedtag;
         string LastClicked = "";
         /// <summary>
-        /// Names of hidden categories and entries, loaded once. This object keeps it in memory and
-        /// writes it back after each change.
+        /// Names of hidden categories and entries, loaded once. This object keeps it in memory, as
+        /// Vars.listHiddenMoton that the start page and the drawer read, and writes it back after
+        /// each change.
         /// </summary>
-        List<string> listMoton = SharedPrefrence.GetHiddenMoton();
+        List<string> listMoton = Vars.listHiddenMoton = SharedPrefrence.GetHiddenMoton();
         List<string> ListFavorite = SharedPrefrence.GetFavoriteMoton();
 
         public ListViewModel(MinimizeMainScreen navdrawer)
@@ -313,7 +314,7 @@ namespace MotonQasida.Setting
             if (!Checked)
                 listMoton.Add(EnglishStr);
             else if (listMoton.Contains(EnglishStr))
-                listMoton.Remove(EnglishStr);
+                listMoton.RemoveAll(it => it == EnglishStr);
             SearchTagsList[selectedRowIndex][SearchTagsList[selectedRowIndex].IndexOf(selected)] = CopyMe(selected);
             if (!Checked)
             {

@@ -213,7 +213,7 @@ namespace MotonQasida.Titles
             }
 
             ObservableCollection<SearchTag> resultSearch = new ObservableCollection<SearchTag>();
-            var SearchStr = txt_Search.Text;
+            var SearchStr = removeAccents(txt_Search.Text);
             foreach (var keyval in Vars.fileReader.DicTitles)
             {
                 SearchTag sList;
@@ -228,13 +228,13 @@ namespace MotonQasida.Titles
                 // shows both halves and verse number AbyatCountSelected[it/2].
                 for (int y = 0; y < x.Count; y++)
                     x[y] = x[y] % 2 != 0 ? x[y] - 1 : x[y];
+                x = x.Distinct().ToList();
 
                 if (x != null && x.Count > 0)
                 {
                     sList = new SearchTag();
                     sList.SearchtextTitle = keyval.Key;
-                    // A verse matching in both halves yields the same index twice and so appears
-                    // twice.
+                    // A verse matching in both halves is listed once.
                     x.ForEach(it => sList.Add(new AbyatTag
                     {  NumAbyat= AbyatCountSelected[it/2],  text1 = keyval.Value[it] + "  " + keyval.Value[it + 1], tag = keyval.Key}));
                     // Highlighting runs on the diacritic-free text so match positions line up with
