@@ -72,13 +72,13 @@ namespace MotonQasida.Tests
             App.Run("answer موافق");
 
             File.WriteAllText(Path.Combine(content, QasidaServer.VersionFile), "2");
-            App.Server.FileDelayMs = 200;
+            App.Server.FileDelayMs = 100;
             Tap("تحديث التطبيق");
-            var screen = App.Run("wait 0.5");
+            var screen = App.Run("wait 0.3");
 
             Assert.Contains("جاري تحديث التطبيق", screen);
             Assert.Contains("button: اخفاء", screen);
-            Assert.Contains("-- alert: تم تحديث التطبيق", App.Run("wait 8"));
+            Assert.Contains("-- alert: تم تحديث التطبيق", App.Run("wait 4"));
             Assert.Equal(2, SharedPrefrence.getUpdatedVersion());
         }
 
