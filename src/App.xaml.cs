@@ -1,4 +1,7 @@
 using MotonQasida.GlobalVars;
+using MotonQasida.Interfaces;
+using MotonQasida.Manage;
+using MotonQasida.Setting;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -18,6 +21,8 @@ namespace MotonQasida
             AppTheme = Theme.Light;
             Functions.SetTheme();
 
+            // The catalogue an update stored is in place before the pages (the drawer) are built.
+            new StorageDataLoader().LoadData();
             _qasedaENG = Functions.GoSpecificPage();
         }
 
@@ -26,6 +31,11 @@ namespace MotonQasida
             // Runs after the constructor, so _qasedaENG already holds the value GoSpecificPage
             // returned at startup.
             Functions.RunningUpdateAsync(_qasedaENG);
+            // The server's notification, when it is new, comes back at its time and opens its panel.
+            INotificationManager notificationManager = DependencyService.Get<INotificationManager>();
+            notificationManager.NotificationReceived += (sender, e) => Device.BeginInvokeOnMainThread(() => MainPage.Navigation.PushAsync(new NotificationPanel((NotificationEventArgs)e)));
+            notificationManager.Initialize();
+            new ConfigFilesDownloader().NotificationAsync(notificationManager);
         }
 
         protected override void OnSleep()

@@ -89,14 +89,15 @@ namespace MotonQasida.Manage
             var title = splitTxt[0].Split(':')[1];
             var message = splitTxt[1].Split(':')[1];
             var code = splitTxt[2].Split(':')[1];
-            // send_not, notificationCode and versionCode are read but do not decide anything
-            // below; the notification is always stored and sent.
+            // versionCode is read but decides nothing below; the notification is stored and sent
+            // only when the server says to send it (send:1) and its code is newer than the stored one.
             int.TryParse(splitTxt[3].Split(':')[1], out int send_not);
             
             int.TryParse(code, out int serverNotificationCode);
 
             int notificationCode = getNotificationVersion();
             int versionCode = getUpdatedVersion();
+            if (send_not == 1 && serverNotificationCode > notificationCode)
             {
 
                 SharedPrefrence.SetNotificationVersion(serverNotificationCode);

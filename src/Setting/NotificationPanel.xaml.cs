@@ -20,12 +20,24 @@ namespace MotonQasida.Setting
             lbl_Message.Text = NotifyArgs.Message;
         }
 
+        // Opens the store page, as the settings row "تحديث من Google Play" does.
         private void btn_Update_App_Clicked(object sender, EventArgs e)
         {
+            Device.OpenUri(new Uri(Device.RuntimePlatform == "Android" ? "market://details?id=com.example.texts" : "https://apps.apple.com/app/id0000000000"));
         }
 
-        private void btn_Update_Data_Clicked(object sender, EventArgs e)
+        // Runs the content update, as the settings row "تحديث التطبيق" does; this page has no
+        // progress overlay, so the update's end alert is what shows it.
+        private async void btn_Update_Data_Clicked(object sender, EventArgs e)
         {
+            ConfigFilesDownloader config = new ConfigFilesDownloader();
+            if (await config.NeedUpdateAsync())
+            {
+                config.LoadAfterFinish = true;
+                config.StartDownload(0);
+            }
+            else
+                await DisplayAlert("", "لا يوجد تحديث للتطبيق", "موافق");
         }
     }
 }

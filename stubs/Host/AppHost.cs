@@ -46,8 +46,9 @@ namespace MotonQasida.Host
             Device.Info = new PhoneScreen();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(platform);
+            var snapshot = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             initial ??= typeof(Vars).GetNestedTypes().Append(typeof(Vars)).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => Clone(f.GetValue(null)));
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => Clone(f.GetValue(null), snapshot));
             host.Step(host.Launch);
             return host;
         }
@@ -91,8 +92,9 @@ namespace MotonQasida.Host
             platform.Clear();
             dialogs.Clear();
             hooked.Clear();
+            var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             foreach (var kv in initial)
-                kv.Key.SetValue(null, Clone(kv.Value));
+                kv.Key.SetValue(null, Clone(kv.Value, copies));
             Vars.MP3Path = Path.Combine(DataDir, "Qasaed") + "/";
             Directory.CreateDirectory(Vars.MP3Path);
             // Without the server stand-in the addresses lead to a closed loopback port: no server answers.
@@ -105,6 +107,7 @@ namespace MotonQasida.Host
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (p, a) => dialogs.Add(a));
             DependencyService.RegisterSingleton<IDeserializer>(new SavedSettings(Path.Combine(DataDir, "settings.json")));
             DependencyService.RegisterSingleton<IMangement>(new Mangement(this));
+            DependencyService.RegisterSingleton<INotificationManager>(new Notifications(Print));
 
             App = new MotonQasida.Application();
             foreach (var e in App.Descendants()) Hook(e);
@@ -116,18 +119,23 @@ namespace MotonQasida.Host
             Show(App.MainPage, true);
         }
 
-        static object Clone(object value)
+        // A deep copy; a list that two fields share (ListQaseadArabic and ListQaseadArabicAll) stays shared.
+        static object Clone(object value, Dictionary<object, object> copies = null)
         {
+            if (value == null) return null;
+            if (copies != null && copies.TryGetValue(value, out var done)) return done;
             if (value is IDictionary d)
             {
                 var copy = (IDictionary)Activator.CreateInstance(value.GetType());
-                foreach (DictionaryEntry e in d) copy.Add(e.Key, Clone(e.Value));
+                copies?.Add(value, copy);
+                foreach (DictionaryEntry e in d) copy.Add(e.Key, Clone(e.Value, copies));
                 return copy;
             }
             if (value is IList l && value.GetType().IsGenericType)
             {
                 var copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (var e in l) copy.Add(Clone(e));
+                copies?.Add(value, copy);
+                foreach (var e in l) copy.Add(Clone(e, copies));
                 return copy;
             }
             return value;

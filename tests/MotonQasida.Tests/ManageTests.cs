@@ -89,6 +89,9 @@ namespace MotonQasida.Tests
             Assert.Equal(new List<bool> { true }, Vars.DicQaseadReaderIndexN["hikma"]);
             Assert.Equal(new List<string> { "" }, Vars.DicQaseadReaderIndex["adab"]);
             Assert.Same(Vars.ListQaseadEnglish, Vars.ListQaseadEnglishAll);
+            screen = App.Run("menu");
+            Assert.Contains("متون الحكمة", screen);
+            Assert.DoesNotContain("متون التّجويد", screen);
         }
 
         [Fact]

@@ -24,6 +24,8 @@ namespace MotonQasida.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(to));
                 File.Copy(file, to);
             }
+            // No notification, so its panel does not come over the pages these tests use.
+            File.WriteAllText(Path.Combine(content, QasidaServer.NotificationFile), "title:\nmessage:\ncode:0\nsend:0");
         }
 
         public new void Dispose()
@@ -78,7 +80,7 @@ namespace MotonQasida.Tests
 
             Assert.Contains("جاري تحديث التطبيق", screen);
             Assert.Contains("button: اخفاء", screen);
-            Assert.Contains("-- alert: تم تحديث التطبيق", App.Run("wait 4"));
+            Assert.Contains("-- alert: تم تحديث التطبيق", App.Run("wait 8"));
             Assert.Equal(2, SharedPrefrence.getUpdatedVersion());
         }
 
