@@ -121,5 +121,13 @@ namespace MotonQasida.Manage
         {
             return Application.Current.Properties.Where(it => it.Key.StartsWith("Mark-")).ToList();
         }
+
+        /// <summary>
+        /// Saves a bookmark of a section (its TitleTag.Num) of a text (English name); shown as text.
+        /// </summary>
+        public static void SetMark(string qaseda, string num, string text)
+        {
+            SetValue("Mark-" + qaseda + "-" + num, text);
+        }
     }
 }

@@ -107,6 +107,8 @@ namespace MotonQasida.Host
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (p, a) => dialogs.Add(a));
             DependencyService.RegisterSingleton<IDeserializer>(new SavedSettings(Path.Combine(DataDir, "settings.json")));
             DependencyService.RegisterSingleton<IMangement>(new Mangement(this));
+            DependencyService.RegisterSingleton<IAudio>(new Audio(Print));
+            DependencyService.RegisterSingleton<IAudioManagerNew>(new Audio(Print));
             DependencyService.RegisterSingleton<INotificationManager>(new Notifications(Print));
 
             App = new MotonQasida.Application();
