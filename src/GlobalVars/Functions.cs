@@ -427,6 +427,17 @@ namespace MotonQasida.GlobalVars
             return qaris;
 		}
 
+        /// <summary>
+        /// The app's page in the App Store, else in Google Play.
+        /// </summary>
+        public static void OpenStorePage(bool AppStore)
+        {
+            if (AppStore)
+                Device.OpenUri(new Uri("https://apps.apple.com/app/id0000000000"));
+            else
+                Device.OpenUri(new Uri("market://details?id=com.example.texts"));
+        }
+
         public static bool IsNewSys(string Qaseada, string Reader)
 		{
             try

@@ -23,7 +23,7 @@ namespace MotonQasida.Setting
         // Opens the store page, as the settings row "تحديث من Google Play" does.
         private void btn_Update_App_Clicked(object sender, EventArgs e)
         {
-            Device.OpenUri(new Uri(Device.RuntimePlatform == "Android" ? "market://details?id=com.example.texts" : "https://apps.apple.com/app/id0000000000"));
+            GlobalVars.Functions.OpenStorePage(Device.RuntimePlatform != "Android");
         }
 
         // Runs the content update, as the settings row "تحديث التطبيق" does; this page has no

@@ -230,10 +230,7 @@ namespace MotonQasida.Setting
             // of these two ever appears.
             if (screenToOpen == "Google Play" || screenToOpen == "App Store")
             {
-                if (screenToOpen == "App Store")
-                    Device.OpenUri(new Uri("https://apps.apple.com/app/id0000000000"));
-                else
-                    Device.OpenUri(new Uri("market://details?id=com.example.texts"));
+                Functions.OpenStorePage(screenToOpen == "App Store");
                 return;
             }
             if (screenToOpen == "Marks")
