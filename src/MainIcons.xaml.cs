@@ -69,6 +69,21 @@ namespace MotonQasida {
 				ShownEnglish = new List<string>();
 				ShownArabic = new List<string>();
 				ShownLength = new List<int>();
+				// The favourites group: the saved favourites known to the catalogue, in saved order,
+				// hidden ones too, as the drawer lists them.
+				if (!AllMoton && Category.EnglishStr == "Favorite") {
+					foreach (string favorite in Manage.SharedPrefrence.GetFavoriteMoton()) {
+						foreach (string moton in Vars.ListMotonEnglish) {
+							int i = Vars.DicListMotonEnglish[moton].IndexOf(favorite);
+							if (i >= 0) {
+								ShownEnglish.Add(favorite);
+								ShownArabic.Add(Vars.DicListMotonArabic[moton][i]);
+								ShownLength.Add(Vars.DicListMotonLength[moton][i]);
+								break;
+							}
+						}
+					}
+				}
 				foreach (string moton in Vars.ListMotonEnglish) {
 					if (!AllMoton && moton != Category.EnglishStr) {
 						continue;

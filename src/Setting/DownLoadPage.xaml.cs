@@ -156,10 +156,10 @@ namespace MotonQasida.Setting
                     {
                         await DownloadClass.DownloadFileAsyncProgressV2(DownLoadData, OnTappedLoop);
                     }
-                    // The reader preference is saved after each file, so after a batch it holds
-                    // the last pair processed.
+                    // The reader preference is saved for each downloaded pair; the opened text's
+                    // reciter changes only for an item of that text.
                     SharedPrefrence.SetReaderString(DownLoadData.QariObj.EnglishText, DownLoadData.QaseadObj.EnglishText);
-                    if (Vars.fileReader != null)
+                    if (Vars.fileReader != null && Vars.fileReader.Qaseada == DownLoadData.QaseadObj.EnglishText)
                     {
                         Vars.fileReader.Reader = DownLoadData.QariObj.EnglishText;
                     }

@@ -21,6 +21,7 @@ namespace MotonQasida.Titles
         public TitleList(MainIconsTag QaseadaData, string autoopen = "")
         {
             InitializeComponent();
+            Title = QaseadaData.ArabicStr;
             new Manage.FileReader(QaseadaData.EnglishStr);
 
             Device.BeginInvokeOnMainThread(async () =>

@@ -13,7 +13,9 @@ for (int i = 0; i < args.Length; i++)
 Console.OutputEncoding = System.Text.Encoding.UTF8;
 var output = Console.Out;
 Console.SetOut(TextWriter.Null); // the app's own Console lines are a phone's log, not its screen
-var app = AppHost.Start(data, Environment.GetEnvironmentVariable("MOTON_SERVER_CONTENT") ?? MotonQasida.Server.QasidaServer.DefaultContentFolder);
+// Offline, no server stand-in runs, so the app's addresses lead to no server.
+var app = AppHost.Start(data, Environment.GetEnvironmentVariable("MOTON_OFFLINE") == "1" ? null
+    : Environment.GetEnvironmentVariable("MOTON_SERVER_CONTENT") ?? MotonQasida.Server.QasidaServer.DefaultContentFolder);
 output.Write(app.Screen);
 string line;
 while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

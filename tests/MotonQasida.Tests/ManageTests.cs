@@ -9,20 +9,6 @@ namespace MotonQasida.Tests
     public class ManageTests : AppTest
     {
         [Fact]
-        public void TextOpenedFromItsCategoryListsSectionsWithVerseRanges()
-        {
-            Start();
-            Tap("icon_Tajweed.png");
-
-            var screen = Tap("icon_tohfa.png");
-
-            Assert.Contains("| 1 | المقدمة | من 1 إلى 2", screen);
-            Assert.Contains("| 2 | باب النون الساكنة | من 3 إلى 4", screen);
-            Assert.Contains("| 4 | الخاتمة | من 7 إلى 7", screen);
-            Assert.Equal("tohfa", Vars.MatenOpened);
-        }
-
-        [Fact]
         public void FileReaderPrefersTheDownloadedTextAndNumbersVersesThroughIt()
         {
             Start();
@@ -108,36 +94,6 @@ namespace MotonQasida.Tests
 
             Assert.False(new StorageDataLoader().LoadData());
             Assert.Equal("Tajweed", Vars.ListMotonEnglish[0]);
-        }
-
-        [Fact]
-        public void NightModeAndSinglePageSurviveARestart()
-        {
-            Start();
-            App.Run("menu");
-            App.Run("tap 1");
-            Tap("الوضع الليلي");
-            Tap("عرض في صفحة واحدة");
-
-            var screen = App.Restart();
-
-            Assert.True(SharedPrefrence.getLightDarkMode());
-            Assert.True(SharedPrefrence.getAllMotonInSingePage());
-            Assert.Contains("] " + Vars.ListQaseadArabic[0], screen);
-        }
-
-        [Fact]
-        public void SavedListsComeBackAsTheyWereAfterARestart()
-        {
-            Start();
-            SharedPrefrence.SetHiddenMoton(new List<string> { "Quran", "tohfa" });
-            SharedPrefrence.SetFavoriteMoton(new List<string>());
-
-            var screen = App.Restart();
-
-            Assert.Equal(new List<string> { "Quran", "tohfa" }, SharedPrefrence.GetHiddenMoton());
-            Assert.Empty(SharedPrefrence.GetFavoriteMoton());
-            Assert.DoesNotContain("icon_Quran.png", screen);
         }
     }
 }

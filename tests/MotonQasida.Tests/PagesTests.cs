@@ -56,6 +56,27 @@ namespace MotonQasida.Tests
         }
 
         [Fact]
+        public void FavouritesGroupUnderATextShowsTheSavedFavouritesAsTiles()
+        {
+            Start();
+            SharedPrefrence.SetFavoriteMoton(new List<string> { "jasaryia", "unknown", "tohfa" });
+            SharedPrefrence.SetHiddenMoton(new List<string> { "tohfa" });
+            App.Restart();
+            App.Run("menu");
+            Tap("المتون المفضلة");
+            string tohfa = Vars.ListQaseadArabicAll[Vars.ListQaseadEnglishAll.IndexOf("tohfa")];
+            Assert.StartsWith("== " + tohfa + " ==", Tap(tohfa));
+
+            var screen = App.Run("back");
+
+            Assert.StartsWith("== المتون المفضلة ==", screen);
+            Assert.Contains("[1] image button: icon_jasaryia.png", screen);
+            Assert.Contains("[2] image button: icon_tohfa.png", screen);
+            Assert.Equal(new List<string> { "jasaryia", "tohfa" }, Vars.ListQaseadEnglish);
+            Assert.Equal(new List<int> { 109, 61 }, Vars.ListLength);
+        }
+
+        [Fact]
         public void NextAndPreviousGoToTheNeighbouringSectionsAndWrap()
         {
             OpenFirstTextSections();

@@ -128,6 +128,32 @@ namespace MotonQasida.Tests
         }
 
         [Fact]
+        public void DownloadOfAnotherTextKeepsTheOpenedTextsReciter()
+        {
+            StartWithServer();
+            App.Run("answer إغلاق");
+            Tap("icon_Wasaya.png");
+            Tap("icon_nasiha.png");
+            Tap("باب الصبر");
+            Tap("button: تشغيل");
+            App.Run("answer تنزيل");
+            foreach (int text in new[] { 0, 1 })
+            {
+                // The text's picker, then the reciter's (after the text's check box): its first reciter.
+                App.Run("pick " + App.Number("picker: ") + " " + text);
+                App.Run("pick " + (App.Number("picker: ") + 2) + " 0");
+                Tap("button: تنزيل الملفات");
+                App.Run("answer موافق");
+                Assert.Contains("تم بحمد الله تنزيل الملفات", App.Run("wait 1"));
+                App.Run("answer موافق");
+            }
+            App.Run("back");
+
+            Assert.Contains("* plays Khaled/nasiha/1.mp3", Tap("button: تشغيل"));
+            Assert.Equal("Khaled", Vars.fileReader.Reader);
+        }
+
+        [Fact]
         public void SuggestionReachesTheServersRecord()
         {
             OpenSettingsAfterUpdate();
