@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.IO;
 
@@ -32,7 +33,8 @@ namespace MotonQasida {
 			if (GlobalVars.Vars.ReloadView == true) {
 				GlobalVars.Vars.ReloadView = false;
 				if (GlobalVars.Vars.AndroidSdkMore19 == true) {
-					try { ((NavigationDrawer)((MasterDetailPage)Parent.Parent).Master).CheckHidden(); } catch { }
+					// Queued, as the page has no Parent until its constructor returns.
+					Device.BeginInvokeOnMainThread(() => { try { ((NavigationDrawer)((MasterDetailPage)Parent.Parent).Master).CheckHidden(); } catch { } });
 				}
 			}
 			// Removing the handler before adding it keeps a single subscription.
@@ -117,7 +119,7 @@ namespace MotonQasida {
 		/// <summary>
 		/// Adds one tile for the given tag. Light mode adds a bare Label, while the other mode adds
 		/// an AbsoluteLayout whose Children[0] is the ImageButton and Children[1] is the CheckBox.
-		/// ShowHide, Mybehv_LongPressed and ToolbarItem_Clicked all cast on that layout.
+		/// ShowHide and Mybehv_LongPressed work on those layouts only; label tiles have no CheckBox.
 		/// </summary>
 		async Task LoadThisImageAsync(AppStartTag tagadd) {
 			var imageTapped = new TapGestureRecognizer();
@@ -257,7 +259,7 @@ namespace MotonQasida {
 
 			AbsoluteLayout constabs = null;
 			CheckBox chk = null;
-			foreach (View v in flexLayout.Children) {
+			foreach (View v in flexLayout.Children.OfType<AbsoluteLayout>()) {
 				constabs = (AbsoluteLayout)v;
 				// Index 1 is the CheckBox added in LoadThisImageAsync.
 				chk = (CheckBox)constabs.Children[1];
@@ -275,7 +277,7 @@ namespace MotonQasida {
 		}
 
 		void Mybehv_LongPressed(object sender, EventArgs e) {
-			foreach (View v in flexLayout.Children) {
+			foreach (View v in flexLayout.Children.OfType<AbsoluteLayout>()) {
 				AbsoluteLayout constabs = (AbsoluteLayout)v;
 				CheckBox chk = (CheckBox)constabs.Children[1];
 				chk.IsVisible = true;
@@ -283,13 +285,13 @@ namespace MotonQasida {
 		}
 
 		/// <summary>
-		/// In selection mode this saves as hidden every tile whose opacity is not 1. Hiding all of
-		/// them is refused, by comparing the count with the full catalogue count. Outside selection
-		/// mode it opens the bookmarks page.
+		/// In selection mode this saves as hidden every tile whose opacity is not 1, beside the hidden
+		/// entries that have no tile here. Hiding every category is refused. Outside selection mode
+		/// it opens the bookmarks page.
 		/// </summary>
 		void ToolbarItem_Clicked(object sender, EventArgs e) {
 			if (ShowHideScreen == true) {
-				List<string> listhidden = new List<string>();
+				List<string> listhidden = GlobalVars.Vars.listHiddenMoton.FindAll(it => !flexLayout.Children.Any(c => (c.BindingContext as AppStartTag)?.EnglishStr == it));
 
 				for (int i = 0; i < flexLayout.Children.Count; i++) {
 					if (flexLayout.Children[i].Opacity != 1) {
@@ -297,9 +299,7 @@ namespace MotonQasida {
 						listhidden.Add(imgtag.EnglishStr);
 					}
 				}
-				// The count check only matches when every catalogue entry currently has a tile, so
-				// the total can be compared directly.
-				if (((GlobalVars.Vars.ListMotonEnglish).Count == listhidden.Count)) {
+				if (GlobalVars.Vars.ListMotonEnglish.All(listhidden.Contains)) {
 					DisplayAlert("تحذير", "لا يمكن اخفاء جميع العناصر", "موافق");
 					return;
 				}

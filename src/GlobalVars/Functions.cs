@@ -312,8 +312,8 @@ namespace MotonQasida.GlobalVars
             string responseString = "";
             try
             {
-                // A new HttpClient is created on every call and never disposed.
-                HttpClient httpClient = new HttpClient();
+                // A new HttpClient is created on every call and disposed when it ends.
+                using HttpClient httpClient = new HttpClient();
 
                 Dictionary<string, string> values = DeviceInformation();
                 // Add throws if DeviceInformation already holds the same key, but the outer catch
@@ -343,7 +343,7 @@ namespace MotonQasida.GlobalVars
             string responseString = "";
             try
             {
-                HttpClient httpClient = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
 
                 Dictionary<string, string> values = DeviceInformation();
                 values.Add("OpType", "InsertSuggestion");
@@ -373,7 +373,7 @@ namespace MotonQasida.GlobalVars
             string responseString = "";
             try
             {
-                HttpClient httpClient = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
 
                 var content = new FormUrlEncodedContent(values);
                 var response = await httpClient.PostAsync(Vars.WebServerPath + page, content);

@@ -51,10 +51,12 @@ namespace MotonQasida.Manage
             try
             {
                 // Clearing the stored view after hiding it makes later calls do nothing until
-                // ShowProgressBar is called again.
+                // ShowProgressBar is called again. The update's stages call this from a background
+                // task, so the view is hidden on the UI thread.
                 if (ItemDownloadView.ProgressBarView != null)
                 {
-                    ItemDownloadView.ProgressBarView.IsVisible = false;
+                    var view = ItemDownloadView.ProgressBarView;
+                    Device.BeginInvokeOnMainThread(() => view.IsVisible = false);
                     ItemDownloadView.ProgressBarView = null;
                 }
             }
@@ -80,14 +82,14 @@ namespace MotonQasida.Manage
         {
 
             // The reply must have at least four lines of the form "key:value"; fewer lines or a
-            // line without ':' throws here. Text after a second ':' in a line is dropped.
+            // line without ':' throws here. Only the first ':' of a line ends its key.
             var splitTxt = (await Functions.SendPostServerAsync(new Dictionary<string, string>()
                 {
                     {"OpType","Notification"}
                 }, "GetData.php")).Split('\n');
 
-            var title = splitTxt[0].Split(':')[1];
-            var message = splitTxt[1].Split(':')[1];
+            var title = splitTxt[0].Split(new[] { ':' }, 2)[1];
+            var message = splitTxt[1].Split(new[] { ':' }, 2)[1];
             var code = splitTxt[2].Split(':')[1];
             // versionCode is read but decides nothing below; the notification is stored and sent
             // only when the server says to send it (send:1) and its code is newer than the stored one.

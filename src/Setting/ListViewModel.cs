@@ -131,8 +131,14 @@ namespace MotonQasida.Setting
                 // not an AppStartPage, so the cast throws. Visibility of the checkboxes is then
                 // toggled in place, based on which word the "ShowHide" row's label currently
                 // holds.
-                selectedtag = SearchTagsList.Where((it) => it.EnglishStr == "ShowHide").FirstOrDefault();
-                var show = selectedtag.ArabicStr.Contains("اخفاء");
+                var showHide = SearchTagsList.Where((it) => it.EnglishStr == "ShowHide").FirstOrDefault();
+                var show = showHide.ArabicStr.Contains("اخفاء");
+                // The row is relabelled first, so the copy the loop puts in the list carries the
+                // new word.
+                if (show)
+                    showHide.ArabicStr = showHide.ArabicStr.Replace("اخفاء", "اظهار");
+                else
+                    showHide.ArabicStr = showHide.ArabicStr.Replace("اظهار", "اخفاء");
                 for (var mainFor = 0; mainFor < SearchTagsList.Count; mainFor++)
                 {
                     SearchTagsList[mainFor].ChkShow = show;
@@ -146,14 +152,10 @@ namespace MotonQasida.Setting
                         SearchTagsList[mainFor][childFor] = CopyMe(SearchTagsList[mainFor][childFor]);
                     }
                 }
-                if (show)
-                    selectedtag.ArabicStr = selectedtag.ArabicStr.Replace("اخفاء", "اظهار");
-                else
-                    selectedtag.ArabicStr = selectedtag.ArabicStr.Replace("اظهار", "اخفاء");
 
-                // This copy is stored only in selectedtag and is never put back into
-                // SearchTagsList, so the relabelled row is not re-added to the collection.
-                selectedtag = CopyMe(selectedtag);
+                // The loop put copies in the list; selectedtag names the copy of the expanded
+                // category again.
+                selectedtag = SearchTagsList.FirstOrDefault(it => it.EnglishStr == selectedtag?.EnglishStr);
                 await Task.CompletedTask;
             }
 

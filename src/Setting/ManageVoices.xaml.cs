@@ -48,7 +48,7 @@ namespace MotonQasida.Setting
                     dirs = Directory.GetDirectories(Vars.MP3Path);
                     if (dirs.Length == 0) return;
                 }
-                catch { }
+                catch { await DisplayAlert("", "تعذّر الوصول إلى الملفات الصوتية", "موافق"); return; }
 
 
                 try
@@ -59,9 +59,9 @@ namespace MotonQasida.Setting
                     for (int i = 0; i < dirs.Length; i++)
                     {
                         QariEng = new DirectoryInfo(dirs[i]).Name;
-                        // Top-level folders whose names start with "Moton" are not reciter folders
-                        // and are left out of the list.
-                        if (QariEng.StartsWith("Moton")) continue;
+                        // Top-level folders whose names start with "Moton", or that name no known
+                        // reciter, are not reciter folders and are left out of the list.
+                        if (QariEng.StartsWith("Moton") || !Vars.ListQariEnglish.Contains(QariEng)) continue;
 
                         var fileList = new DirectoryInfo(dirs[i]).GetFiles();
                         var dirsList = Directory.GetDirectories(dirs[i]);
@@ -80,6 +80,7 @@ namespace MotonQasida.Setting
 
 
                             sub = new DirectoryInfo(dirsList[j]).Name;
+                            if (!Vars.ListQaseadEnglishAll.Contains(sub)) continue;
                             if (!DicQariQasead.ContainsKey(QariEng))
                                 DicQariQasead.Add(QariEng, new List<string>());
                             DicQariQasead[QariEng].Add(sub);
@@ -103,8 +104,9 @@ namespace MotonQasida.Setting
 
 
                             // The poem key is the file name up to its first dot, e.g. "Burda.mp3"
-                            // gives "Burda", which must match an entry in the English poem list.
+                            // gives "Burda"; a file of no entry in the English poem list is left out.
                             sub = fileList[k].Name.Split('.')[0];
+                            if (!Vars.ListQaseadEnglishAll.Contains(sub)) continue;
                             if (!DicQariQaseadNew.ContainsKey(QariEng))
                                 DicQariQaseadNew.Add(QariEng, new List<string>());
                             DicQariQaseadNew[QariEng].Add(sub);
@@ -144,9 +146,9 @@ namespace MotonQasida.Setting
                 if (!del) return;
 
 
-                // text4 holds the path; a name ending in ".mp3" is a single file, anything else is
-                // a poem folder deleted with all its contents.
-                if (itemSelected.text4.EndsWith(".mp3"))
+                // text4 holds the path of a single file, or of a poem folder deleted with all its
+                // contents.
+                if (File.Exists(itemSelected.text4))
                     File.Delete(itemSelected.text4);
                 else
                     Directory.Delete(itemSelected.text4, true);
@@ -156,7 +158,7 @@ namespace MotonQasida.Setting
                 VoiceTagsList.Remove(itemSelected);
 
             }
-            catch (Exception) { }
+            catch (Exception) { await DisplayAlert("", "تعذّر الحذف", "موافق"); }
         }
         private async void LoadDataNew(int y)
         {

@@ -25,6 +25,7 @@ namespace MotonQasida.Setting
             // The page rebuilds its content on every appearance so that it reflects bookmarks
             // added or removed elsewhere.
             mygridParentbutton.Children.Clear();
+            mygridParentbutton.RowDefinitions.Clear();
             Device.BeginInvokeOnMainThread(async delegate
             {
                 int x = 0;

@@ -1,4 +1,6 @@
+using System.Linq;
 using MotonQasida.GlobalVars;
+using Xamarin.Forms;
 using Xunit;
 
 namespace MotonQasida.Tests
@@ -21,6 +23,11 @@ namespace MotonQasida.Tests
 
             Assert.StartsWith("== باب النون الساكنة ==", screen);
             Assert.Contains($"] 3 | {Vars.fileReader.DicTitles["باب النون الساكنة"][0]} | ", screen);
+            App.Run("back");
+            App.Run("back");
+            // Shown again, the page holds one row and one separator row per bookmark.
+            var marks = App.App.MainPage.Navigation.NavigationStack.Last();
+            Assert.Equal(2, marks.FindByName<Grid>("mygridParentbutton").RowDefinitions.Count);
         }
     }
 }

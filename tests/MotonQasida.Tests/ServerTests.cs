@@ -77,11 +77,16 @@ namespace MotonQasida.Tests
             App.Server.FileDelayMs = 100;
             Tap("تحديث التطبيق");
             var screen = App.Run("wait 0.3");
+            // The update ends on a background task; the overlay is hidden on the UI thread.
+            var overlay = Vars.ItemDownloadView.ProgressBarView;
+            bool offUiThread = false;
+            overlay.PropertyChanged += (s, e) => offUiThread |= e.PropertyName == "IsVisible" && Xamarin.Forms.Device.IsInvokeRequired;
 
             Assert.Contains("جاري تحديث التطبيق", screen);
             Assert.Contains("button: اخفاء", screen);
             Assert.Contains("-- alert: تم تحديث التطبيق", App.Run("wait 8"));
             Assert.Equal(2, SharedPrefrence.getUpdatedVersion());
+            Assert.False(overlay.IsVisible || offUiThread);
         }
 
         [Fact]
@@ -120,6 +125,9 @@ namespace MotonQasida.Tests
                 Assert.Equal(File.ReadAllBytes(Path.Combine(content, "Qasaed", file)), File.ReadAllBytes(Vars.MP3Path + file));
 
             App.Run("answer موافق");
+            // A folder of no known reciter is left out of the list.
+            Directory.CreateDirectory(Vars.MP3Path + "Other");
+            File.WriteAllText(Vars.MP3Path + "Other/nasiha.mp3", "x");
             var screen = Tap("toolbar: ملفاتي");
             Assert.Contains(name + " | منظومة النصيحة | 0.", screen);
             Assert.Contains("تحذير قبل الحذف", Tap(name + " | منظومة النصيحة"));

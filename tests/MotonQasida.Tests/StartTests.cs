@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using MotonQasida.GlobalVars;
+using MotonQasida.Manage;
+using Xamarin.Forms;
 using Xunit;
 
 namespace MotonQasida.Tests
@@ -39,5 +42,33 @@ namespace MotonQasida.Tests
             foreach (var name in Vars.ListMotonArabic.Append("الضبط").Append("تخصيص الشاشة"))
                 Assert.Contains(name, screen);
         }
+
+        // Hide-selection mode of the start page; its toolbar item then saves the ticked tiles. No tap
+        // enters the mode (its one caller is a fallback of the customisation list), so the test calls
+        // ShowHide as that caller does.
+        [Fact]
+        public void HideSelectionAddsToWhatWasHiddenAndRefusesHidingEveryCategory()
+        {
+            Start();
+            var hidden = new List<string> { Vars.ListMotonEnglish[0], "tohfa" };
+            SharedPrefrence.SetHiddenMoton(hidden);
+            App.Restart();
+            StartPage().ShowHide(true);
+            Tap("icon_" + Vars.ListMotonEnglish[1] + ".png");
+            Tap("toolbar: حفظ");
+            Assert.Equal(hidden.Append(Vars.ListMotonEnglish[1]), SharedPrefrence.GetHiddenMoton());
+
+            StartPage().ShowHide(true);
+            foreach (var name in Vars.ListMotonEnglish.Skip(2))
+                Tap("icon_" + name + ".png");
+            Assert.Contains("لا يمكن اخفاء جميع العناصر", Tap("toolbar: حفظ"));
+
+            SharedPrefrence.SetLightDarkMode(true);
+            App.Restart();
+            StartPage().ShowHide(true);
+            Assert.Contains("toolbar: حفظ", App.Run(""));
+        }
+
+        AppStartPage StartPage() => (AppStartPage)((NavigationPage)((MasterDetailPage)((NavigationPage)App.App.MainPage).CurrentPage).Detail).CurrentPage;
     }
 }
