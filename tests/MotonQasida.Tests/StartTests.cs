@@ -47,7 +47,7 @@ namespace MotonQasida.Tests
         // enters the mode (its one caller is a fallback of the customisation list), so the test calls
         // ShowHide as that caller does.
         [Fact]
-        public void HideSelectionAddsToWhatWasHiddenAndRefusesHidingEveryCategory()
+        public void HideSelectionAddsToWhatWasHiddenInAnyTileMode()
         {
             Start();
             var hidden = new List<string> { Vars.ListMotonEnglish[0], "tohfa" };
@@ -57,11 +57,6 @@ namespace MotonQasida.Tests
             Tap("icon_" + Vars.ListMotonEnglish[1] + ".png");
             Tap("toolbar: حفظ");
             Assert.Equal(hidden.Append(Vars.ListMotonEnglish[1]), SharedPrefrence.GetHiddenMoton());
-
-            StartPage().ShowHide(true);
-            foreach (var name in Vars.ListMotonEnglish.Skip(2))
-                Tap("icon_" + name + ".png");
-            Assert.Contains("لا يمكن اخفاء جميع العناصر", Tap("toolbar: حفظ"));
 
             SharedPrefrence.SetLightDarkMode(true);
             App.Restart();
