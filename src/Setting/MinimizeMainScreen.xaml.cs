@@ -32,7 +32,9 @@ namespace MotonQasida.Setting
             listView.ItemSelected += OnItemSelected;
 
             // Checkbox bindings fire CheckedChanged while the list is first populated; handlers
-            // ignore events until Load is false, so only user ticks reach the view model.
+            // ignore events until Load is false, so only user ticks reach the view model. A row
+            // built later binds IsChecked before ClassId, so its first event has no ClassId and
+            // is skipped as well.
             Load = false;
 
         }
