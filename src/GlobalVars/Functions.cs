@@ -181,7 +181,7 @@ namespace MotonQasida.GlobalVars
                 {
                     if (SharedPrefrence.getAllMotonInSingePage())
                     {
-                        Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new StartMasterPage1());
+                        Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new AllMotonMasterPage());
                     }
                     else
                     {

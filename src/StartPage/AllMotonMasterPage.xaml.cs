@@ -4,13 +4,13 @@ using Xamarin.Forms.Xaml;
 namespace MotonQasida.StartPage
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class StartMasterPage1 : MasterDetailPage
+    public partial class AllMotonMasterPage : MasterDetailPage
     {
         /// <summary>
         /// Same shell as StartMasterPage, but the detail hosts MainIcons; keep both constructors in
         /// step.
         /// </summary>
-        public StartMasterPage1()
+        public AllMotonMasterPage()
         {
             this.InitializeComponent();
             // UWP gets a pop-over master; other platforms keep their default behaviour.
