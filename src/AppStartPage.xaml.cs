@@ -196,7 +196,7 @@ namespace MotonQasida {
 				try {
 					if (GlobalVars.Vars.LoadFromEmbeddedRes == true) {//Android 7.1 had a bug that cannot open images from files for new added icons  
 						if (Device.RuntimePlatform != Device.UWP) {
-							MyImgSource = Task<ImageSource>.Factory.StartNew(() => { return ImageSource.FromResource(GlobalVars.Vars.NameSpaceStr + ".Images.icons.icon_" + tagadd.EnglishStr + ".png", (System.Reflection.Assembly)null); });
+							MyImgSource = Task<ImageSource>.Factory.StartNew(() => { return ImageSource.FromResource(GlobalVars.Vars.NameSpaceStr + ".Images.icons.icon_" + tagadd.EnglishStr + ".png"); });
 						} else {
 							MyImgSource = Task<ImageSource>.Factory.StartNew(() => { return ImageSource.FromResource(GlobalVars.Vars.NameSpaceStr + ".Images.icons.icon_" + tagadd.EnglishStr + ".png"); });
 						}

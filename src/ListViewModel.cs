@@ -168,7 +168,7 @@ namespace MotonQasida
                 }
                 // The whole list is written back after every toggle, so the stored favourites
                 // always match the list in memory.
-                SharedPrefrence.SetFavoriteMoton((List<String>)ListFavorite);
+                SharedPrefrence.SetFavoriteMoton(ListFavorite);
                 // Run after every toggle: removing the last favourite drops the Favorite group,
                 // and adding the first one inserts it at index 0.
                 AddRemoveFavoriteButton();

@@ -31,7 +31,7 @@ namespace MotonQasida.Setting
                 using (System.IO.StreamReader streamReader = new System.IO.StreamReader(typeof (AboutApp).GetTypeInfo().Assembly.GetManifestResourceStream(GlobalVars.Vars.NameSpaceStr + ".TextFiles.AboutApp.txt")))
                     text = streamReader.ReadToEnd();
             }
-            this.lbl.FontSize = (double) 20;
+            this.lbl.FontSize = 20;
             this.lbl.Text = text;
             // Runs after Text and FontSize are set, so the app font applies to the final label.
             GlobalVars.Functions.SetFont(this.lbl);

@@ -55,7 +55,7 @@ namespace MotonQasida.Setting
 
         private async Task PutStackLayout(string ArText, string EngText,int x, int y,int span,int idx)
         {
-            Label empty_mark_label = new Label() { Text = ArText, FontSize=Convert.ToDouble(20.0), TextColor = (Color)Application.Current.Resources["TextSecondaryColor"], VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Start };
+            Label empty_mark_label = new Label() { Text = ArText, FontSize=20, TextColor = (Color)Application.Current.Resources["TextSecondaryColor"], VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Start };
             empty_mark_label.HorizontalOptions = LayoutOptions.Start;
             empty_mark_label.VerticalOptions = LayoutOptions.Center;
             empty_mark_label.FlowDirection = FlowDirection.RightToLeft;
@@ -63,7 +63,7 @@ namespace MotonQasida.Setting
             // handler reads the key from whichever view was tapped.
             empty_mark_label.BindingContext = EngText;
 
-            Label inedx_label = new Label() { Text = idx.ToString(), FontSize = Convert.ToDouble(25.0), WidthRequest = Convert.ToDouble(40.0) };
+            Label inedx_label = new Label() { Text = idx.ToString(), FontSize = 25, WidthRequest = 40 };
             inedx_label.TextColor = (Color)Application.Current.Resources["TextSecondaryColor"];
             inedx_label.VerticalTextAlignment = TextAlignment.Center;
             inedx_label.HorizontalTextAlignment = TextAlignment.Center;
@@ -75,7 +75,7 @@ namespace MotonQasida.Setting
             Image key_index_image = new Image()
             {
                 HorizontalOptions = LayoutOptions.Center,
-                WidthRequest = Convert.ToDouble(40.0),
+                WidthRequest = 40,
                 VerticalOptions = LayoutOptions.Center,
             Source = ImageSource.FromResource("MotonQasida.Images.media." + Application.Current.Resources["keyspng"]),
                 BindingContext=EngText,

@@ -16,7 +16,7 @@ namespace MotonQasida.StartPage
             // UWP gets a pop-over master; other platforms keep their default behaviour.
             if (Device.RuntimePlatform == Device.UWP)
                 this.MasterBehavior = MasterBehavior.Popover;
-            NavigationPage.SetHasNavigationBar((BindableObject)this, false);
+            NavigationPage.SetHasNavigationBar(this, false);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace MotonQasida.StartPage
             // On UWP the master becomes a pop-over instead of the default side-by-side layout.
             if (Device.RuntimePlatform == Device.UWP)
                 this.MasterBehavior = MasterBehavior.Popover;
-            NavigationPage.SetHasNavigationBar((BindableObject)this, false);
+            NavigationPage.SetHasNavigationBar(this, false);
         }
     }
 }

@@ -126,7 +126,7 @@ namespace MotonQasida.Titles
             {
                 try
                 {
-                    TitleTag obj = TitleTagsList.FirstOrDefault(it => it.Num == autoopen.ToString());
+                    TitleTag obj = TitleTagsList.FirstOrDefault(it => it.Num == autoopen);
                     TitleListView.SelectedItem = obj;
                     Application.Current.MainPage.Navigation.PushAsync(new MotonQasida.Abyat.AbyatList(obj));
 
