@@ -15,8 +15,6 @@ namespace MotonQasida
         {
             InitializeComponent();
 
-            var appTheme = Device.RuntimePlatform == "UWP" ? true : false;
-
             // Startup always selects Light; nothing here ever chooses Dark.
             AppTheme = Theme.Light;
             Functions.SetTheme();

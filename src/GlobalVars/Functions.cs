@@ -284,8 +284,6 @@ namespace MotonQasida.GlobalVars
                 string modelname = DeviceInfo.Name;
                 string osversion = DeviceInfo.VersionString;
                 DevicePlatform osplatform = DeviceInfo.Platform;
-                DeviceIdiom deviceIdiom = DeviceInfo.Idiom;
-                DeviceType deviceType = DeviceInfo.DeviceType;
 
                 result.Add("Manufacturer", manufacturer);
                 result.Add("AndroidVersionString", osversion);

@@ -91,14 +91,13 @@ namespace MotonQasida.Manage
             var title = splitTxt[0].Split(new[] { ':' }, 2)[1];
             var message = splitTxt[1].Split(new[] { ':' }, 2)[1];
             var code = splitTxt[2].Split(':')[1];
-            // versionCode is read but decides nothing below; the notification is stored and sent
-            // only when the server says to send it (send:1) and its code is newer than the stored one.
+            // The notification is stored and sent only when the server says to send it (send:1)
+            // and its code is newer than the stored one.
             int.TryParse(splitTxt[3].Split(':')[1], out int send_not);
             
             int.TryParse(code, out int serverNotificationCode);
 
             int notificationCode = getNotificationVersion();
-            int versionCode = getUpdatedVersion();
             if (send_not == 1 && serverNotificationCode > notificationCode)
             {
 
@@ -166,11 +165,7 @@ namespace MotonQasida.Manage
                 // "icon_X.png".
                 var Duas = FileReader.ReadData("ListQaseadEnglish").ToList();
                 Duas.AddRange(FileReader.ReadData("ListMotonEnglish").ToList());
-                var newDuas = Duas.Select(
-                    r => {
-                        r = $"icon_{r}.png";
-                        return r;
-                        }).ToList();
+                var newDuas = Duas.Select(r => $"icon_{r}.png").ToList();
                 DownloadFileAsync DFA = new DownloadFileAsync(true,true);
                 await DFA.DownloadFileAsyncProgressV2(newDuas, MP3ServerDataPath+"images/", IconsFileName, TextDownloadHandler);
 
@@ -191,11 +186,7 @@ namespace MotonQasida.Manage
                 var Duas = FileReader.ReadData("ListQaseadEnglish").ToList();
                 Duas.Add("AboutApp");
                 Duas.Add("LastUpdate");
-                var newDuas = Duas.Select(
-                    r => {
-                        r += ".txt";
-                        return r;
-                    }).ToList();
+                var newDuas = Duas.Select(r => r + ".txt").ToList();
                 DownloadFileAsync DFA = new DownloadFileAsync(true, false);
 
                 await DFA.DownloadFileAsyncProgressV2(newDuas, MP3ServerDataPath+"TextFiles/", TextFileName, FinishHandler);

@@ -384,7 +384,6 @@ namespace MotonQasida.Setting
             try
             {
                 btn_Download.Text = "تنزيل الملفات";
-                var ArabicText_SelectedItem = (QaseadQariTag)((Picker)sender).SelectedItem;
             }
             catch (Exception err)
             {

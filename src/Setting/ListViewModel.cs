@@ -322,8 +322,7 @@ namespace MotonQasida.Setting
             {
                 // When the last visible entry is hidden, the category is hidden too. Each such
                 // pass adds its name to listMoton again, so duplicates can build up.
-                var flag = SearchTagsList[selectedRowIndex].All(it => !it.Checked);
-                if (flag)
+                if (SearchTagsList[selectedRowIndex].All(it => !it.Checked))
                 {
                     SearchTagsList[selectedRowIndex].Checked = false;
                     SearchTagsList[selectedRowIndex].opacity = 0.5;

@@ -52,21 +52,11 @@ namespace Xamarin.Essentials
         }
     }
 
-    public enum DeviceType { Unknown = 0, Physical = 1, Virtual = 2 }
-
     public readonly struct DevicePlatform
     {
         readonly string name;
         DevicePlatform(string name) => this.name = name;
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
-        public override string ToString() => name ?? "";
-    }
-
-    public readonly struct DeviceIdiom
-    {
-        readonly string name;
-        DeviceIdiom(string name) => this.name = name;
-        public static DeviceIdiom Phone { get; } = new DeviceIdiom("Phone");
         public override string ToString() => name ?? "";
     }
 
@@ -82,7 +72,5 @@ namespace Xamarin.Essentials
         public static string VersionString => Environment.OSVersion.Version.ToString();
         // The host plays an Android phone (Device.RuntimePlatform), not a real one.
         public static DevicePlatform Platform => DevicePlatform.Android;
-        public static DeviceIdiom Idiom => DeviceIdiom.Phone;
-        public static DeviceType DeviceType => DeviceType.Virtual;
     }
 }
