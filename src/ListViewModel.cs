@@ -41,9 +41,9 @@ namespace MotonQasida
                     sList.EnglishStr = Vars.ListMotonEnglish[i];
                     sList.fonttext = font;
                     sList.ImageArrow = ImageSource.FromResource(Vars.NameSpaceStr + ".Images.media." + Application.Current.Resources["arrowdownpng"]);
-                    // The English name captured here is the key that Item1CommandMethod matches
+                    // The English name captured here is the key that RowCommandMethod matches
                     // against EnglishStr.
-                    sList.evenhandler = new Command(async () => await Item1CommandMethod(sList.EnglishStr));                    
+                    sList.evenhandler = new Command(async () => await RowCommandMethod(sList.EnglishStr));                    
                     SearchTagsList.Add(sList);
                 }                
             }
@@ -57,7 +57,7 @@ namespace MotonQasida
                             fonttext = font,                            
                             ImageArrow = ImageSource.FromResource(Vars.NameSpaceStr + ".Images.media.img_setting4" + (SharedPrefrence
                             .getLightDarkMode() ? "_Dark": "") + ".png"),
-                            evenhandler = new Command(async () => await Item1CommandMethod("Setting"))
+                            evenhandler = new Command(async () => await RowCommandMethod("Setting"))
                         });
             SearchTagsList.Add(
                         new DrawerRightTag
@@ -97,7 +97,7 @@ namespace MotonQasida
                     .FromResource(Vars.NameSpaceStr + ".Images.media."
                     + Application.Current.Resources["arrowdownpng"]),
                     evenhandler = new Command
-                    (async () => await Item1CommandMethod("Favorite"))
+                    (async () => await RowCommandMethod("Favorite"))
                 });
         }
 
@@ -193,7 +193,7 @@ namespace MotonQasida
         /// closes it. Every other group is cleared and gets a down arrow, so at most one group is
         /// open.
         /// </summary>
-        public async Task Item1CommandMethod(object obj)
+        public async Task RowCommandMethod(object obj)
         {
             try
             {

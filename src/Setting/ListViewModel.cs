@@ -43,7 +43,7 @@ namespace MotonQasida.Setting
                 sList.EnglishStr = Vars.ListMotonEnglish[c];
                 sList.fonttext = font;
                 sList.ImageArrow = ImageSource.FromResource(Vars.NameSpaceStr + ".Images.media." + Application.Current.Resources["arrowdownpng"], typeof(ListViewModel).GetTypeInfo().Assembly);
-                sList.evenhandler = new Command(async () => await Item1CommandMethod(sList.EnglishStr));
+                sList.evenhandler = new Command(async () => await RowCommandMethod(sList.EnglishStr));
                 SearchTagsList.Add(sList);
             }
         }
@@ -166,7 +166,7 @@ namespace MotonQasida.Setting
         /// category, and the tapped one if it is already open, is cleared and collapsed, so at most
         /// one category is ever expanded.
         /// </summary>
-        public async Task Item1CommandMethod(object obj)
+        public async Task RowCommandMethod(object obj)
         {
             var selected = obj.ToString();
             navdrawer.Load = true;
@@ -282,7 +282,7 @@ namespace MotonQasida.Setting
             // just been updated. An open category has its existing children updated directly. The
             // call is not awaited.
             if (selectedtag.Count == 0)
-                Item1CommandMethod(EnglishStr);
+                RowCommandMethod(EnglishStr);
             else
                 for (var x = 0; x < SearchTagsList[index].Count; x++)
                 {
