@@ -21,7 +21,7 @@ namespace MotonQasida
             listView.ItemSelected += OnItemSelected;
             var TapSetting = new TapGestureRecognizer();
             // The settings icon sits inside a Frame, so the tap is attached to the Frame.
-            TapSetting.Tapped += TapPrevious_Tapped; ;
+            TapSetting.Tapped += TapSetting_Tapped;
             img_SettingF.GestureRecognizers.Add(TapSetting);
 
         }
@@ -39,7 +39,7 @@ namespace MotonQasida
             imagesetting.Source = ImageSource.FromResource(Vars.NameSpaceStr + ".Images.media.img_setting4" + (SharedPrefrence.getLightDarkMode() ? "_Dark" : "") + ".png");
         }
 
-        private void TapPrevious_Tapped(object sender, EventArgs e)
+        private void TapSetting_Tapped(object sender, EventArgs e)
         {
             Functions.ImageClickBackColor(img_SettingF);
             Application.Current.MainPage.Navigation.PushAsync(new SettingPage());
@@ -55,7 +55,7 @@ namespace MotonQasida
                 // null event args are never read by that handler.
                 if (item.EnglishStr == "Setting")
                 {
-                    TapPrevious_Tapped(sender, null);
+                    TapSetting_Tapped(sender, null);
                 }
                 else
                 {
