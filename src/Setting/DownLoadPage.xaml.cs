@@ -16,12 +16,12 @@ namespace MotonQasida.Setting
     public partial class DownLoadPage : ContentPage
     {
         DownloadFileAsync DownloadClass = null;
-        public event EventHandler OnTappedLoop;
+        public event EventHandler ItemDownloaded;
 
         public DownLoadPage(string title = "تنزيل الملفات الصوتية", bool AllQasead = false)
         {
             InitializeComponent();
-            OnTappedLoop += DownLoadPage_OnTapped;
+            ItemDownloaded += DownLoadPage_ItemDownloaded;
             // The downloader is handed the progress bar, both labels, the button and the chooser
             // layout, so it can update them during a download; they must already exist, hence
             // after InitializeComponent.
@@ -113,7 +113,7 @@ namespace MotonQasida.Setting
         /// Runs when one file finishes. The head of listToDownload is always the file just done, so
         /// it is removed before the next one starts; the queue is processed strictly in order.
         /// </summary>
-        private void DownLoadPage_OnTapped(object sender, EventArgs e)
+        private void DownLoadPage_ItemDownloaded(object sender, EventArgs e)
         {
             //download complete delete first item notified
             ConfigFilesDownloader.HideProgressBar();
@@ -135,12 +135,12 @@ namespace MotonQasida.Setting
                 return;
             }
 
-            // Passing OnTappedLoop again keeps the chain going, so each completion starts the
+            // Passing ItemDownloaded again keeps the chain going, so each completion starts the
             // following item.
-            DownloadStart(listToDownload[0], OnTappedLoop);
+            DownloadStart(listToDownload[0], ItemDownloaded);
         }
 
-        private void DownloadStart(DownLoadTag DownLoadData, EventHandler OnTappedLoop = null)
+        private void DownloadStart(DownLoadTag DownLoadData, EventHandler ItemDownloaded = null)
         {
             // The timer returns false, so it fires once, 0.3 seconds later; the download itself
             // then runs off the UI thread.
@@ -150,11 +150,11 @@ namespace MotonQasida.Setting
                 {
                     if (Functions.IsNewSys(DownLoadData.QaseadObj.EnglishText, DownLoadData.QariObj.EnglishText))
                     {
-                        await DownloadClass.DownloadFileAsyncProgressV2New(DownLoadData, OnTappedLoop);
+                        await DownloadClass.DownloadFileAsyncProgressV2New(DownLoadData, ItemDownloaded);
                     }
                     else
                     {
-                        await DownloadClass.DownloadFileAsyncProgressV2(DownLoadData, OnTappedLoop);
+                        await DownloadClass.DownloadFileAsyncProgressV2(DownLoadData, ItemDownloaded);
                     }
                     // The reader preference is saved for each downloaded pair; the opened text's
                     // reciter changes only for an item of that text.
@@ -169,7 +169,7 @@ namespace MotonQasida.Setting
             });
         }
 
-        private async void btn_Download_OnClick(object sender, EventArgs eevent)
+        private async void btn_Download_OnClick(object sender, EventArgs e)
         {
             try
             {
@@ -241,11 +241,11 @@ namespace MotonQasida.Setting
 
                 if (listToDownload.Count == 1)
                 {
-                    DownloadStart(listToDownload[0], OnTappedLoop);
+                    DownloadStart(listToDownload[0], ItemDownloaded);
                     return;
                 }
 
-                DownloadStart(listToDownload[0], OnTappedLoop);
+                DownloadStart(listToDownload[0], ItemDownloaded);
             }
             catch (Exception err)
             {
@@ -267,15 +267,15 @@ namespace MotonQasida.Setting
             if (chk_Qasead.IsChecked && chk_Qari.IsChecked)
             { 
                 //all Qaseed all qurra
-                var consurces = (ObservableCollection<QaseadQariTag>)cmb_Qasead.ItemsSource;
-                for (int i = 0; i < consurces.Count; i++)
+                var QaseadSource = (ObservableCollection<QaseadQariTag>)cmb_Qasead.ItemsSource;
+                for (int i = 0; i < QaseadSource.Count; i++)
                 {
-                    var QariList = Functions.GetQariDataSource(consurces[i].EnglishText);
+                    var QariList = Functions.GetQariDataSource(QaseadSource[i].EnglishText);
                     for (int j = 0; j < QariList.Count; j++)
                     {
                         listToDownload.Add(new DownLoadTag()
                         {
-                            QaseadObj = (QaseadQariTag)consurces[i].Clone(),
+                            QaseadObj = (QaseadQariTag)QaseadSource[i].Clone(),
                             QariObj = (QaseadQariTag)QariList[j].Clone()
                         });
                     }
@@ -284,10 +284,10 @@ namespace MotonQasida.Setting
             else if (chk_Qasead.IsChecked && !chk_Qari.IsChecked)
             {
                 //all Qaseed only item Qari selected
-                var consurces = (ObservableCollection<QaseadQariTag>)cmb_Qasead.ItemsSource;
-                for (int i = 0; i < consurces.Count; i++)
+                var QaseadSource = (ObservableCollection<QaseadQariTag>)cmb_Qasead.ItemsSource;
+                for (int i = 0; i < QaseadSource.Count; i++)
                 {
-                    var QariList = Functions.GetQariDataSource(consurces[i].EnglishText);
+                    var QariList = Functions.GetQariDataSource(QaseadSource[i].EnglishText);
                     // With "all texts" and one reciter, a text is queued only if that reciter
                     // appears in its own reciter list, so texts without that reciter are skipped.
                     var exist = QariList.FirstOrDefault(it => it.EnglishText == QariSelectedItem.EnglishText);
@@ -295,7 +295,7 @@ namespace MotonQasida.Setting
                     {
                         listToDownload.Add(new DownLoadTag()
                         {
-                            QaseadObj = (QaseadQariTag)consurces[i].Clone(),
+                            QaseadObj = (QaseadQariTag)QaseadSource[i].Clone(),
                             QariObj = (QaseadQariTag)QariSelectedItem.Clone()
                         });
                     }
