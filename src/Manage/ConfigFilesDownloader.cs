@@ -163,11 +163,11 @@ namespace MotonQasida.Manage
                 System.Console.WriteLine("Start2");
                 // Each name from both English lists becomes an icon file name, e.g. "X" becomes
                 // "icon_X.png".
-                var Duas = FileReader.ReadData("ListQaseadEnglish").ToList();
-                Duas.AddRange(FileReader.ReadData("ListMotonEnglish").ToList());
-                var newDuas = Duas.Select(r => $"icon_{r}.png").ToList();
+                var names = FileReader.ReadData("ListQaseadEnglish").ToList();
+                names.AddRange(FileReader.ReadData("ListMotonEnglish").ToList());
+                var files = names.Select(r => $"icon_{r}.png").ToList();
                 DownloadFileAsync DFA = new DownloadFileAsync(true,true);
-                await DFA.DownloadFileAsyncProgressV2(newDuas, MP3ServerDataPath+"images/", IconsFileName, TextDownloadHandler);
+                await DFA.DownloadFileAsyncProgressV2(files, MP3ServerDataPath+"images/", IconsFileName, TextDownloadHandler);
 
             }
             catch {
@@ -183,13 +183,13 @@ namespace MotonQasida.Manage
                 System.Console.WriteLine("Start3");
                 // Only the qasida list is used for text files, plus the two fixed pages, each with
                 // ".txt" added.
-                var Duas = FileReader.ReadData("ListQaseadEnglish").ToList();
-                Duas.Add("AboutApp");
-                Duas.Add("LastUpdate");
-                var newDuas = Duas.Select(r => r + ".txt").ToList();
+                var names = FileReader.ReadData("ListQaseadEnglish").ToList();
+                names.Add("AboutApp");
+                names.Add("LastUpdate");
+                var files = names.Select(r => r + ".txt").ToList();
                 DownloadFileAsync DFA = new DownloadFileAsync(true, false);
 
-                await DFA.DownloadFileAsyncProgressV2(newDuas, MP3ServerDataPath+"TextFiles/", TextFileName, FinishHandler);
+                await DFA.DownloadFileAsyncProgressV2(files, MP3ServerDataPath+"TextFiles/", TextFileName, FinishHandler);
             }
             catch {
                 UpdateRunning = false;
@@ -218,8 +218,8 @@ namespace MotonQasida.Manage
             {
                 if (LoadAfterFinish)
                 {
-                    StorageDataLoader F = new StorageDataLoader();
-                    if (F.LoadData()) ReloadView = true;
+                    StorageDataLoader storage = new StorageDataLoader();
+                    if (storage.LoadData()) ReloadView = true;
                 }
                 try
                 {
