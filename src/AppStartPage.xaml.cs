@@ -136,9 +136,9 @@ namespace MotonQasida {
 			};
 
 			if (Manage.SharedPrefrence.getLightDarkMode() == true) {
-				var Toggle = TileLabel(tagadd.ArabicStr, tagadd);
-				Toggle.GestureRecognizers.Add(imageTapped);
-				flexLayout.Children.Add(Toggle);
+				var tile = TileLabel(tagadd.ArabicStr, tagadd);
+				tile.GestureRecognizers.Add(imageTapped);
+				flexLayout.Children.Add(tile);
 			} else {
 				ImageButton MyImgBtn = new ImageButton {
 					Aspect = Aspect.AspectFill,

@@ -119,11 +119,11 @@ namespace MotonQasida {
 		/// </summary>
 		void LoadThisImage(MainIconsTag tagadd) {
 			if (Manage.SharedPrefrence.getLightDarkMode() == true) {
-				var Toggle = AppStartPage.TileLabel(tagadd.ArabicStr, tagadd);
+				var tile = AppStartPage.TileLabel(tagadd.ArabicStr, tagadd);
 				var imageTapped = new TapGestureRecognizer();
 				imageTapped.Tapped += (s, e) => OpenMaten(tagadd);
-				Toggle.GestureRecognizers.Add(imageTapped);
-				flexLayout.Children.Add(Toggle);
+				tile.GestureRecognizers.Add(imageTapped);
+				flexLayout.Children.Add(tile);
 			} else {
 				ImageButton MyImgBtn = new ImageButton {
 					Aspect = Aspect.AspectFill,

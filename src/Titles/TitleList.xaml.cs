@@ -26,7 +26,7 @@ namespace MotonQasida.Titles
 
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await LoadBitmapCollectionAsync(autoopen);
+                await LoadTitlesAsync(autoopen);
             });
         }
 
@@ -34,7 +34,7 @@ namespace MotonQasida.Titles
         /// Builds one row per section in DicTitles order, numbering them from 1, then wires the tap
         /// handlers and message subscriptions.
         /// </summary>
-        private async Task LoadBitmapCollectionAsync(string autoopen = "")
+        private async Task LoadTitlesAsync(string autoopen = "")
         {
             ObservableCollection<TitleTag> TitleTagsList = new ObservableCollection<TitleTag>();
 
