@@ -64,7 +64,7 @@ namespace MotonQasida
                     int currentIndex = 0;
                     for (; currentIndex < listmodel.SearchTagsList.Count; currentIndex++)
                     {
-                        if (listmodel.SearchTagsList[currentIndex].listAbyat.FirstOrDefault(it => it.EnglishStr == item.EnglishStr) != null)
+                        if (listmodel.SearchTagsList[currentIndex].listMoton.FirstOrDefault(it => it.EnglishStr == item.EnglishStr) != null)
                         {
                             break;
                         }

@@ -66,7 +66,7 @@ namespace MotonQasida.Setting
                         var fileList = new DirectoryInfo(dirs[i]).GetFiles();
                         var dirsList = Directory.GetDirectories(dirs[i]);
                         if (dirsList.Length == 0 && fileList.Length == 0) continue;
-                        string ssqq = "";
+                        string key = "";
                         for (int j = 0; j < dirsList.Length; j++)
                         {
                             // "Duration" subfolders are skipped, so they can never be offered for
@@ -86,15 +86,15 @@ namespace MotonQasida.Setting
                             DicQariQasead[QariEng].Add(sub);
 
 
-                            ssqq = QariEng + "," + sub;
-                            if (!DicSizes.ContainsKey(ssqq)) DicSizes.Add(ssqq, "");
+                            key = QariEng + "," + sub;
+                            if (!DicSizes.ContainsKey(key)) DicSizes.Add(key, "");
                             // Decimal megabytes with two places, e.g. 2,345,678 bytes gives "2.35
                             // MB".
-                            DicSizes[ssqq] = (size / 1000000.0).ToString("0.00") + " MB";
+                            DicSizes[key] = (size / 1000000.0).ToString("0.00") + " MB";
 
 
-                            if (!DicPath.ContainsKey(ssqq)) DicPath.Add(ssqq, "");
-                            DicPath[ssqq] = dirsList[j];
+                            if (!DicPath.ContainsKey(key)) DicPath.Add(key, "");
+                            DicPath[key] = dirsList[j];
                         }
 
                         for (int k = 0; k < fileList.Length; k++)
@@ -112,15 +112,15 @@ namespace MotonQasida.Setting
                             DicQariQaseadNew[QariEng].Add(sub);
 
 
-                            ssqq = QariEng + "," + sub;
-                            if (!DicSizesNew.ContainsKey(ssqq)) DicSizesNew.Add(ssqq, "");
+                            key = QariEng + "," + sub;
+                            if (!DicSizesNew.ContainsKey(key)) DicSizesNew.Add(key, "");
                             // Single files show one decimal place, e.g. 2,345,678 bytes gives "2.3
                             // MB".
-                            DicSizesNew[ssqq] = (size / 1000000.0).ToString("0.0") + " MB";
+                            DicSizesNew[key] = (size / 1000000.0).ToString("0.0") + " MB";
 
 
-                            if (!DicPathNew.ContainsKey(ssqq)) DicPathNew.Add(ssqq, "");
-                            DicPathNew[ssqq] = fileList[k].FullName;
+                            if (!DicPathNew.ContainsKey(key)) DicPathNew.Add(key, "");
+                            DicPathNew[key] = fileList[k].FullName;
                         }
                     }
 

@@ -55,13 +55,13 @@ namespace MotonQasida.Setting
 
         private async Task PutStackLayout(string ArText, string EngText,int x, int y,int span,int idx)
         {
-            Label empty_mark_label = new Label() { Text = ArText, FontSize=20, TextColor = (Color)Application.Current.Resources["TextSecondaryColor"], VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Start };
-            empty_mark_label.HorizontalOptions = LayoutOptions.Start;
-            empty_mark_label.VerticalOptions = LayoutOptions.Center;
-            empty_mark_label.FlowDirection = FlowDirection.RightToLeft;
+            Label mark_label = new Label() { Text = ArText, FontSize=20, TextColor = (Color)Application.Current.Resources["TextSecondaryColor"], VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Start };
+            mark_label.HorizontalOptions = LayoutOptions.Start;
+            mark_label.VerticalOptions = LayoutOptions.Center;
+            mark_label.FlowDirection = FlowDirection.RightToLeft;
             // Every view in the row carries the bookmark key as its BindingContext. The shared tap
             // handler reads the key from whichever view was tapped.
-            empty_mark_label.BindingContext = EngText;
+            mark_label.BindingContext = EngText;
 
             Label inedx_label = new Label() { Text = idx.ToString(), FontSize = 25, WidthRequest = 40 };
             inedx_label.TextColor = (Color)Application.Current.Resources["TextSecondaryColor"];
@@ -83,27 +83,27 @@ namespace MotonQasida.Setting
 
             // This box spans both columns. It widens the tap target and is the view highlighted on
             // tap.
-            BoxView navisBoxView = new BoxView() { HorizontalOptions = LayoutOptions.Fill, VerticalOptions = LayoutOptions.Fill,BindingContext=EngText };
+            BoxView rowBoxView = new BoxView() { HorizontalOptions = LayoutOptions.Fill, VerticalOptions = LayoutOptions.Fill,BindingContext=EngText };
 
 
             TapGestureRecognizer ScreenTabsTaped = new TapGestureRecognizer();
             ScreenTabsTaped.Tapped += LabelScreenTabs_Tapped;
 
-            empty_mark_label.GestureRecognizers.Add(ScreenTabsTaped);
+            mark_label.GestureRecognizers.Add(ScreenTabsTaped);
             inedx_label.GestureRecognizers.Add(ScreenTabsTaped);
             key_index_image.GestureRecognizers.Add(ScreenTabsTaped);
-            navisBoxView.GestureRecognizers.Add(ScreenTabsTaped);
+            rowBoxView.GestureRecognizers.Add(ScreenTabsTaped);
 
             mygridParentbutton.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
 
    
             // The box is added before the other views in its cell.
-            mygridParentbutton.Children.Add(navisBoxView, 0, y);
+            mygridParentbutton.Children.Add(rowBoxView, 0, y);
             mygridParentbutton.Children.Add(inedx_label, 0, y);
             mygridParentbutton.Children.Add(key_index_image, 0, y);
-            mygridParentbutton.Children.Add(empty_mark_label, 1, y);
-            Grid.SetColumnSpan(empty_mark_label, span);
-            Grid.SetColumnSpan(navisBoxView, 2);
+            mygridParentbutton.Children.Add(mark_label, 1, y);
+            Grid.SetColumnSpan(mark_label, span);
+            Grid.SetColumnSpan(rowBoxView, 2);
 
         }
 

@@ -18,7 +18,7 @@ namespace MotonQasida.Tags
         /// <summary>
         /// Returns this same instance, not a copy.
         /// </summary>
-        public ObservableCollection<MainIconsTag> listAbyat
+        public ObservableCollection<MainIconsTag> listMoton
         {
             get { return this; }
         }
