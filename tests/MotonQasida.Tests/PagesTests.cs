@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MotonQasida.Tests
 {
-    // The pages of issue 4: category texts (MainIcons), verses (AbyatList), Suggestions, themes.
+    // The reading pages: category texts (MainIcons), verses (AbyatList), Suggestions, themes.
     public class PagesTests : AppTest
     {
         Page Current => App.App.MainPage.Navigation.NavigationStack.Last();

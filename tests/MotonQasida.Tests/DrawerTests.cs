@@ -6,8 +6,8 @@ using Xunit;
 
 namespace MotonQasida.Tests
 {
-    // The slips of the first commit (issue 9), each through the pages a user taps.
-    public class SlipsTests : AppTest
+    // The drawer, its customisation page and the section search, through the pages a user taps.
+    public class DrawerTests : AppTest
     {
         // Start page -> drawer -> "تخصيص الشاشة".
         string OpenCustomisationFromTheDrawer()
