@@ -14,10 +14,6 @@ namespace MotonQasida.Manage
     /// </summary>
     public class StorageDataLoader
     {
-        public StorageDataLoader()
-        {
-        }
-
         /// <summary>
         /// When every file named in Vars.listFileServertoDownload is in the data folder, reads each
         /// into the Vars field of the same name and returns true. Otherwise, or when a file does not

@@ -1,7 +1,7 @@
 // Stands in for the app's two servers on 127.0.0.1: the web server (GetData.php, SaveData.php at
 // WebUrl) and the media server (catalogue data, icons and texts at DataUrl, recitations at
-// AudioUrl). Formats: ../../../shared/DATA.md. Files come from a content folder; posted records go
-// to a records folder, one file per OpType.
+// AudioUrl), in the formats the app reads. Files come from a content folder; posted records go to
+// a records folder, one file per OpType.
 using System;
 using System.Collections.Specialized;
 using System.IO;

@@ -36,7 +36,7 @@ namespace MotonQasida.Tests
             Assert.Equal("Ayman", new FileReader("tohfa").Reader);
         }
 
-        // Writes the catalogue files of DATA.md into the data folder, one per name the update fetches.
+        // Writes the catalogue files into the data folder, one per name the update fetches.
         void WriteCatalogue(string lengths)
         {
             string folder = Path.Combine(Vars.MP3Path, Vars.DataFileName);

@@ -20,7 +20,7 @@ namespace MotonQasida.Tests
         string OpenSection(string reader, string section, bool withAudio = true)
         {
             Start();
-            // The catalogue, texts and recitations in DATA.md's layout; not icons or the server's own files.
+            // The catalogue, texts and recitations in the layout the update leaves; not icons or the server's own files.
             string from = QasidaServer.DefaultContentFolder;
             foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
             {

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 namespace MotonQasida.Common.Styles
 {
     /// <summary>
-    /// The program's own IAppTheme: swaps the theme dictionary in the application resources, so
+    /// Applies a theme: swaps the theme dictionary in the application resources, so
     /// every view reading them through DynamicResource takes the new colours at once.
     /// </summary>
     public class AppTheme : IAppTheme
