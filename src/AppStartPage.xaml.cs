@@ -131,8 +131,8 @@ namespace MotonQasida {
 					return;
 				}
 				Clicked = true;
-				AppStartTag ss = (AppStartTag)((View)s).BindingContext;
-				await Application.Current.MainPage.Navigation.PushAsync(new MainIcons(ss, false));
+				AppStartTag tag = (AppStartTag)((View)s).BindingContext;
+				await Application.Current.MainPage.Navigation.PushAsync(new MainIcons(tag, false));
 			};
 
 			if (Manage.SharedPrefrence.getLightDarkMode() == true) {
@@ -144,7 +144,7 @@ namespace MotonQasida {
 					Aspect = Aspect.AspectFill,
 					BindingContext = tagadd
 				};
-				AbsoluteLayout MyTemp = new AbsoluteLayout {
+				AbsoluteLayout MyTile = new AbsoluteLayout {
 					HeightRequest = 140,
 					WidthRequest = 140,
 					Padding = 1,
@@ -152,13 +152,13 @@ namespace MotonQasida {
 					BindingContext = MyImgBtn.BindingContext,
 				};
 
-				MyTemp.Children.Add(MyImgBtn, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
+				MyTile.Children.Add(MyImgBtn, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
 
 				// The hidden-selection state is carried by the tile's opacity, which this handler
 				// sets to 0.5 when checked and 1 when not. ToolbarItem_Clicked reads opacity, not
 				// the CheckBox.
 				CheckBox chk = new CheckBox { IsVisible = false, BindingContext = MyImgBtn.BindingContext };
-				MyTemp.Children.Add(chk, new Point(0, 0));
+				MyTile.Children.Add(chk, new Point(0, 0));
 
 				if (GlobalVars.Vars.TalkBackRunning == true) {
 					AutomationProperties.SetIsInAccessibleTree(MyImgBtn, true);
@@ -166,12 +166,12 @@ namespace MotonQasida {
 				}
 
 				chk.CheckedChanged += (s, e) => {
-					MyTemp.Opacity = chk.IsChecked ? 0.5 : 1;
+					MyTile.Opacity = chk.IsChecked ? 0.5 : 1;
 				};
 
 				MyImgBtn.Clicked += async (s, e) => {
 					View vv = (View)s;
-					GlobalVars.Functions.ItemClickBackColor(MyTemp, true);
+					GlobalVars.Functions.ItemClickBackColor(MyTile, true);
 
 					// In hide-selection mode a tap toggles the checkbox instead of opening the
 					// text.
@@ -216,7 +216,7 @@ namespace MotonQasida {
 				}
 
 				MyImgBtn.Source = await MyImgSource;
-				flexLayout.Children.Add(MyTemp);
+				flexLayout.Children.Add(MyTile);
 			}
 		}
 
@@ -257,20 +257,20 @@ namespace MotonQasida {
 			((MasterDetailPage)Parent.Parent).IsGestureEnabled = !Show;
 
 
-			AbsoluteLayout constabs = null;
+			AbsoluteLayout tile = null;
 			CheckBox chk = null;
 			foreach (View v in flexLayout.Children.OfType<AbsoluteLayout>()) {
-				constabs = (AbsoluteLayout)v;
+				tile = (AbsoluteLayout)v;
 				// Index 1 is the CheckBox added in LoadThisImageAsync.
-				chk = (CheckBox)constabs.Children[1];
-				AppStartTag appscreentag = (AppStartTag)constabs.BindingContext;
+				chk = (CheckBox)tile.Children[1];
+				AppStartTag appscreentag = (AppStartTag)tile.BindingContext;
 
 				if (ShowHideScreen == true) {
-					constabs.IsVisible = true;
+					tile.IsVisible = true;
 					chk.IsVisible = true;
 					chk.IsChecked = GlobalVars.Vars.listHiddenMoton.Contains(appscreentag.EnglishStr);
 				} else {
-					constabs.IsVisible = !GlobalVars.Vars.listHiddenMoton.Contains(appscreentag.EnglishStr);
+					tile.IsVisible = !GlobalVars.Vars.listHiddenMoton.Contains(appscreentag.EnglishStr);
 					chk.IsVisible = false;
 				}
 			}
@@ -278,8 +278,8 @@ namespace MotonQasida {
 
 		void Mybehv_LongPressed(object sender, EventArgs e) {
 			foreach (View v in flexLayout.Children.OfType<AbsoluteLayout>()) {
-				AbsoluteLayout constabs = (AbsoluteLayout)v;
-				CheckBox chk = (CheckBox)constabs.Children[1];
+				AbsoluteLayout tile = (AbsoluteLayout)v;
+				CheckBox chk = (CheckBox)tile.Children[1];
 				chk.IsVisible = true;
 			}
 		}
@@ -336,7 +336,7 @@ namespace MotonQasida {
 
 
 
-				Label lblMoshaf = new Label {
+				Label lblMarks = new Label {
 					Text = "العلامات", FontSize = 18, TextColor = Color.White, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center,
 					HorizontalTextAlignment = TextAlignment.Start, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Fill
 				};
@@ -352,7 +352,7 @@ namespace MotonQasida {
 					VerticalOptions = LayoutOptions.Fill
 				};
 
-				myview.Children.Add(lblMoshaf, 0, 0);
+				myview.Children.Add(lblMarks, 0, 0);
 				myview.Children.Add(lblTitle, 1, 0);
 				myview.Children.Add(lblSetting, 2, 0);
 				NavigationPage.SetTitleView(this, myview);
@@ -365,9 +365,9 @@ namespace MotonQasida {
 				marksTapped.Tapped += (sende, e) => { Application.Current.MainPage.Navigation.PushAsync(new Setting.Marks("العلامات المرجعية")); };
 
 				lblSetting.GestureRecognizers.Add(settingTapped);
-				lblMoshaf.GestureRecognizers.Add(marksTapped);
+				lblMarks.GestureRecognizers.Add(marksTapped);
 
-				GlobalVars.Functions.SetFont(lblMoshaf);
+				GlobalVars.Functions.SetFont(lblMarks);
 				GlobalVars.Functions.SetFont(lblSetting);
 				GlobalVars.Functions.SetFont(lblTitle);
 			}

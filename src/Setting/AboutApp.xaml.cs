@@ -12,7 +12,7 @@ namespace MotonQasida.Setting
             this.InitializeComponent();
             this.Title = title;
             string text = "";
-            bool loadfile = false;
+            bool readFailed = false;
             try
             {
                 // A read failure is caught and sends us to the embedded copy instead of failing
@@ -22,11 +22,11 @@ namespace MotonQasida.Setting
             }
             catch
             {
-                loadfile = true;
+                readFailed = true;
             }
             // Non-short-circuit OR; either flag alone selects the embedded resource, whose name
             // must match NameSpaceStr plus ".TextFiles.AboutApp.txt".
-            if (GlobalVars.Vars.LoadFromEmbeddedRes | loadfile)
+            if (GlobalVars.Vars.LoadFromEmbeddedRes | readFailed)
             {
                 using (System.IO.StreamReader streamReader = new System.IO.StreamReader(typeof (AboutApp).GetTypeInfo().Assembly.GetManifestResourceStream(GlobalVars.Vars.NameSpaceStr + ".TextFiles.AboutApp.txt")))
                     text = streamReader.ReadToEnd();

@@ -44,7 +44,7 @@ namespace MotonQasida.Setting
                 // heading test applies.
                 string[] lines = text.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
                 string newText = "";
-                bool managed = false;
+                bool copying = false;
                 for (int i = 0; i < lines.Length; i++)
                 {
                     // Each update section starts with a line beginning "تحديث". Lines before the
@@ -52,10 +52,10 @@ namespace MotonQasida.Setting
                     // second one stops it, so only the top section is shared.
                     if (lines[i].StartsWith("تحديث"))
                     {
-                        if (managed) break;
-                        managed = true;
+                        if (copying) break;
+                        copying = true;
                     }
-                    if (managed) newText += lines[i] + Environment.NewLine;
+                    if (copying) newText += lines[i] + Environment.NewLine;
                 }
                 // The app name is appended even when no heading was found, so the shared text is
                 // then only this line.

@@ -40,7 +40,6 @@ namespace MotonQasida.Setting
             // page appears before the list is populated.
             Device.BeginInvokeOnMainThread(async () =>
             {
-                int ss = 0;
                 string[] dirs = null;
                 try
                 {
@@ -127,7 +126,7 @@ namespace MotonQasida.Setting
 
                     // The folder entries are added first and the single-file entries after them,
                     // so the list shows per-poem folders before the standalone mp3 files.
-                    LoadDataNew(ss);
+                    LoadDataNew(0);
 
                 }
                 catch { }

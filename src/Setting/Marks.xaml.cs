@@ -40,11 +40,11 @@ namespace MotonQasida.Setting
                 int idx = 1;
                 for (int i = 0; i < Markslist.Count; i++)
                 {
-                    string storingdate = Markslist[i].Value.ToString();
+                    string markText = Markslist[i].Value.ToString();
                     string ID = Markslist[i].Key;
                     // Each bookmark uses two grid rows: y for the entry and y+1 for its separator.
                     // That is why x is incremented twice per entry.
-                    await PutStackLayout(storingdate, ID, 0, x++, 1,  idx++);
+                    await PutStackLayout(markText, ID, 0, x++, 1,  idx++);
                     await PutBox(0, x++,2);
                 }
 
@@ -123,13 +123,13 @@ namespace MotonQasida.Setting
                 // Picks the first collection whose English list contains that name. If no
                 // collection matches, the default pair has a null Key, so the indexer below throws
                 // and the catch swallows it.
-                KeyValuePair<string, List<string>> dict2 = GlobalVars.Vars.DicListMotonEnglish.ToList().Find(it => it.Value.FirstOrDefault(itval => itval == splits[1]) != null);
+                KeyValuePair<string, List<string>> category = GlobalVars.Vars.DicListMotonEnglish.ToList().Find(it => it.Value.FirstOrDefault(itval => itval == splits[1]) != null);
 
                 // The English, Arabic and length dictionaries are read with the same key, so they
                 // must share their keys. The lists then replace the current global selection.
-                Vars.ListQaseadEnglish = Vars.DicListMotonEnglish[dict2.Key];
-                Vars.ListQaseadArabic = Vars.DicListMotonArabic[dict2.Key];
-                Vars.ListLength = Vars.DicListMotonLength[dict2.Key];
+                Vars.ListQaseadEnglish = Vars.DicListMotonEnglish[category.Key];
+                Vars.ListQaseadArabic = Vars.DicListMotonArabic[category.Key];
+                Vars.ListLength = Vars.DicListMotonLength[category.Key];
 
                 // The English and Arabic lists are read at the same index, so they must stay
                 // aligned.
