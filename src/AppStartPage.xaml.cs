@@ -257,10 +257,8 @@ namespace MotonQasida {
 			((MasterDetailPage)Parent.Parent).IsGestureEnabled = !Show;
 
 
-			AbsoluteLayout tile = null;
 			CheckBox chk = null;
-			foreach (View v in flexLayout.Children.OfType<AbsoluteLayout>()) {
-				tile = (AbsoluteLayout)v;
+			foreach (AbsoluteLayout tile in flexLayout.Children.OfType<AbsoluteLayout>()) {
 				// Index 1 is the CheckBox added in LoadThisImageAsync.
 				chk = (CheckBox)tile.Children[1];
 				AppStartTag appscreentag = (AppStartTag)tile.BindingContext;
@@ -277,8 +275,7 @@ namespace MotonQasida {
 		}
 
 		void Mybehv_LongPressed(object sender, EventArgs e) {
-			foreach (View v in flexLayout.Children.OfType<AbsoluteLayout>()) {
-				AbsoluteLayout tile = (AbsoluteLayout)v;
+			foreach (AbsoluteLayout tile in flexLayout.Children.OfType<AbsoluteLayout>()) {
 				CheckBox chk = (CheckBox)tile.Children[1];
 				chk.IsVisible = true;
 			}
